@@ -1,0 +1,1 @@
+-- astldb.db: the timeline database. One statement per line.

@@ -1,0 +1,1 @@
+-- asuserdb.db: the user database. One statement per line.

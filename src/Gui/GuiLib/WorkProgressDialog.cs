@@ -1,0 +1,91 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Lorvolin.Bus.Asx.Gui.GuiLib
+{
+    /// <summary>
+    /// A progress dialog with a progress bar and a cancel button. When it is shown it runs its
+    /// BackgroundWorker, which raises DoWork with the worker as sender; it closes itself when the
+    /// work ends.
+    /// </summary>
+    public class WorkProgressDialog : Form
+    {
+        private readonly BackgroundWorker _worker = new BackgroundWorker();
+        private readonly ProgressBar _progressBar = new ProgressBar();
+        private readonly Button _cancelButton = new Button();
+
+        /// <summary>The work to run; the handler gets the BackgroundWorker as sender.</summary>
+        public event DoWorkEventHandler DoWork;
+
+        public WorkProgressDialog()
+        {
+            Text = "Progress";
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterScreen;
+            ClientSize = new Size(320, 90);
+            MinimizeBox = false;
+            MaximizeBox = false;
+
+            _progressBar.SetBounds(12, 12, 296, 23);
+            _progressBar.Minimum = 0;
+            _progressBar.Maximum = 100;
+            _cancelButton.SetBounds(233, 50, 75, 25);
+            _cancelButton.Text = "Cancel";
+            _cancelButton.Click += (s, e) => cancel();
+            Controls.Add(_progressBar);
+            Controls.Add(_cancelButton);
+
+            _worker.WorkerReportsProgress = true;
+            _worker.WorkerSupportsCancellation = true;
+            _worker.DoWork += (s, e) =>
+            {
+                DoWorkEventHandler handler = DoWork;
+                if (handler != null)
+                {
+                    handler(s, e);
+                }
+            };
+            _worker.ProgressChanged += (s, e) => _progressBar.Value = Math.Max(0, Math.Min(100, e.ProgressPercentage));
+            _worker.RunWorkerCompleted += (s, e) =>
+            {
+                Error = e.Error;
+                Cancelled = e.Cancelled;
+                Close();
+            };
+            Shown += (s, e) => _worker.RunWorkerAsync();
+        }
+
+        /// <summary>True after cancel() until the work ends.</summary>
+        public bool CancellationPending
+        {
+            get { return _worker.CancellationPending; }
+        }
+
+        /// <summary>The exception the work ended with, if any.</summary>
+        public Exception Error { get; private set; }
+
+        /// <summary>True when the work ended on a cancel.</summary>
+        public bool Cancelled { get; private set; }
+
+        public void ReportProgress(int percentProgress)
+        {
+            _worker.ReportProgress(percentProgress);
+        }
+
+        public void ReportProgress(int percentProgress, object userState)
+        {
+            _worker.ReportProgress(percentProgress, userState);
+        }
+
+        /// <summary>Asks the work to stop; it sees CancellationPending.</summary>
+        public void cancel()
+        {
+            if (_worker.IsBusy)
+            {
+                _worker.CancelAsync();
+            }
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.Data.SQLite;
+using Lorvolin.Bus.Asx.FW.APLogLib;
+using Lorvolin.Bus.Asx.FW.DBConnectionLib;
+using Lorvolin.Bus.Asx.Logic.DataModel.OperationDataModel;
+
+namespace Lorvolin.Bus.Asx.Logic.ASDBRemoteObject
+{
+    /// <summary>The ASDB object: reads and writes asdb.db for the other parts of the product.</summary>
+    public class ASDBService
+    {
+        /// <summary>LOG_STATUS of a system error row in T_TLOG_INFO.</summary>
+        public const int LogStatusSystemError = 2;
+
+        /// <summary>Reads the system settings; 0 on success, 1 when asdb.db holds no settings row.</summary>
+        public int GetSystemSetting(ref SystemSettingModel systemSetting)
+        {
+            int result = 1;
+            SystemSettingModel read = null;
+            SQLiteDBConnection.ExecTransCommand(connection =>
+            {
+                SQLiteCommand command = new SQLiteCommand(
+                    "SELECT HTTP_PROXY_ADDRESS, HTTP_PROXY_PORT_NO, MONITOR_USE_FLG, OPE_MONITOR_MAX, LIVE_MONITOR_MAX FROM T_MSYSTEM_SETTING WHERE MANAGEMENT_SEQ = 1");
+                using (SQLiteDataReader reader = connection.ExecQuery(command, 0, 1000))
+                {
+                    if (reader.Read())
+                    {
+                        read = new SystemSettingModel
+                        {
+                            HttpProxyAddress = Convert.ToString(reader["HTTP_PROXY_ADDRESS"]),
+                            HttpProxyPortNo = Convert.ToInt32(reader["HTTP_PROXY_PORT_NO"]),
+                            MonitorUseFlag = Convert.ToBoolean(reader["MONITOR_USE_FLG"]),
+                            OpeMonitorMax = Convert.ToInt32(reader["OPE_MONITOR_MAX"]),
+                            LiveMonitorMax = Convert.ToInt32(reader["LIVE_MONITOR_MAX"]),
+                        };
+                    }
+                }
+            }, 0, 1000, false);
+            if (read != null)
+            {
+                systemSetting = read;
+                result = 0;
+            }
+            return result;
+        }
+
+        /// <summary>Writes a system error row to T_TLOG_INFO; messageKey names the message.</summary>
+        public void AddSystemErrorLog(string messageKey, int equipmentId, int cameraId, int userSeq)
+        {
+            APLog.Print(APLog.TRACE, APLog.LogLevel.Error, "ASDB.AddSystemErrorLog() " + messageKey);
+            SQLiteDBConnection.ExecTransCommand(connection =>
+            {
+                SQLiteCommand command = new SQLiteCommand(
+                    "INSERT INTO T_TLOG_INFO (INC_DATETIME, SEARCH_DATETIME, LOG_STATUS, LOG_INFO, USER_SEQ, EQUIPMENT_ID, CAMERA_ID) " +
+                    "VALUES (@now, @now, @status, @info, @userSeq, @equipmentId, @cameraId)");
+                command.Parameters.AddWithValue("@now", DateTime.Now);
+                command.Parameters.AddWithValue("@status", LogStatusSystemError);
+                command.Parameters.AddWithValue("@info", messageKey);
+                command.Parameters.AddWithValue("@userSeq", userSeq);
+                command.Parameters.AddWithValue("@equipmentId", equipmentId);
+                command.Parameters.AddWithValue("@cameraId", cameraId);
+                connection.ExecCommand(command, 0, 1000);
+            }, 0, 1000, false);
+        }
+    }
+}
