@@ -1,7 +1,7 @@
 using System;
 using Lorvolin.Bus.Asx.Logic.AsDB;
 using Lorvolin.HcNet.VSM.FW;
-using Lorvolin.Bus.Asx.FW.CgiLib.HttpConnection;
+using static Lorvolin.Bus.Asx.FW.CgiLib.HttpConnection;
 
 using Lorvolin.Bus.Asx.Logic.DataModel.OperationDataModel;
 

@@ -5,7 +5,7 @@ using Lorvolin.Bus.Asx.Logic.DataModel.OperationDataModel;
 using Lorvolin.Bus.Asx.Logic.Setting.OffLineEquipmentSettingDataSetTableAdapters;
 using System;
 using System.Linq;
-using Lorvolin.Bus.Asx.FW.CgiLib.HttpConnection;
+using static Lorvolin.Bus.Asx.FW.CgiLib.HttpConnection;
 
 namespace Lorvolin.Bus.Asx.Logic.Setting
 {

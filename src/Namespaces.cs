@@ -7,3 +7,4 @@ namespace Lorvolin.Bus.Asx.Data.Collections.Generic { }
 namespace Lorvolin.Bus.Asx.EquipmentManager { }
 namespace Lorvolin.Bus.Asx.Framework { }
 namespace Lorvolin.Bus.Asx.Logic.DeviceInfo { }
+namespace Lorvolin.Bus.Asx.FW.ApplicationLog { }

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Data.SQLite;
 using Lorvolin.Bus.Asx.FW.APLogLib;
 using Lorvolin.Bus.Asx.FW.DBConnectionLib;
+using Lorvolin.Bus.Asx.Logic.AsDB;
 using Lorvolin.Bus.Asx.Logic.DataModel.OperationDataModel;
+using Lorvolin.Bus.Asx.Logic.Setting;
 
 namespace Lorvolin.Bus.Asx.Logic.ASDBRemoteObject
 {
@@ -42,6 +45,18 @@ namespace Lorvolin.Bus.Asx.Logic.ASDBRemoteObject
                 result = 0;
             }
             return result;
+        }
+
+        /// <summary>Reads every registered equipment with its cameras; 0 on success, 1 when asdb.db cannot be read.</summary>
+        public int GetEquipmentInfoAllList(ref Collection<EquipmentModel> equipmentList)
+        {
+            Collection<EquipmentModel> read;
+            if (new EquipmentSetting().GetEquipmentInfoAllList(out read) != RetValue.NORMAL)
+            {
+                return 1;
+            }
+            equipmentList = read;
+            return 0;
         }
 
         /// <summary>Writes a system error row to T_TLOG_INFO; messageKey names the message.</summary>

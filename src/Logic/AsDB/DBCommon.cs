@@ -1,5 +1,7 @@
 using System;
 using System.Data.SQLite;
+using System.Security.Cryptography;
+using System.Text;
 using Lorvolin.Bus.Asx.FW.DBConnectionLib;
 
 namespace Lorvolin.Bus.Asx.Logic.AsDB
@@ -29,6 +31,34 @@ namespace Lorvolin.Bus.Asx.Logic.AsDB
             update.Parameters.AddWithValue("@nextId", id + 1);
             connection.ExecCommand(update, 0, 1000);
             return id;
+        }
+    
+        /// <summary>Key and IV of the Triple-DES form in which passwords and cipher keys are stored.</summary>
+        private static readonly byte[] TDesKey = Encoding.ASCII.GetBytes("Lorvolin.Bus.Asx.AsDB.Ky");
+        private static readonly byte[] TDesIV = Encoding.ASCII.GetBytes("AsDB.IV8");
+
+        /// <summary>Encrypts a text with Triple-DES into the Base64 form that asdb.db stores.</summary>
+        public static void StringToTDes(string plain, out string stored)
+        {
+            stored = Convert.ToBase64String(TransformTDes(Encoding.UTF8.GetBytes(plain), true));
+        }
+
+        /// <summary>
+        /// Decrypts a text that StringToTDes made. Throws on a text that is not in that form
+        /// (not Base64, wrong length or padding, or not UTF-8 after decrypting).
+        /// </summary>
+        public static void TDesToString(string stored, out string plain)
+        {
+            plain = new UTF8Encoding(false, true).GetString(TransformTDes(Convert.FromBase64String(stored), false));
+        }
+
+        private static byte[] TransformTDes(byte[] data, bool encrypt)
+        {
+            using (TripleDES tdes = TripleDES.Create())
+            using (ICryptoTransform transform = encrypt ? tdes.CreateEncryptor(TDesKey, TDesIV) : tdes.CreateDecryptor(TDesKey, TDesIV))
+            {
+                return transform.TransformFinalBlock(data, 0, data.Length);
+            }
         }
     }
 }

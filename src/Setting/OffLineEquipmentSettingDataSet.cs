@@ -1,0 +1,100 @@
+using System.Data;
+using Lorvolin.Bus.Asx.FW.DBConnectionLib;
+
+namespace Lorvolin.Bus.Asx.Logic.Setting
+{
+    /// <summary>Typed DataSet of the equipment registered offline: T_MOFFLINE_EQUIPMENT and T_MOFFLINE_CAMERA of asdb.db.</summary>
+    public class OffLineEquipmentSettingDataSet : DataSet
+    {
+        public OffLineEquipmentSettingDataSet()
+            : base("OffLineEquipmentSettingDataSet")
+        {
+            T_MOFFLINE_EQUIPMENT = new T_MOFFLINE_EQUIPMENTDataTable();
+            T_MOFFLINE_CAMERA = new T_MOFFLINE_CAMERADataTable();
+            Tables.Add(T_MOFFLINE_EQUIPMENT);
+            Tables.Add(T_MOFFLINE_CAMERA);
+        }
+
+        public T_MOFFLINE_EQUIPMENTDataTable T_MOFFLINE_EQUIPMENT { get; private set; }
+
+        public T_MOFFLINE_CAMERADataTable T_MOFFLINE_CAMERA { get; private set; }
+
+        public class T_MOFFLINE_EQUIPMENTDataTable : TypedDataTable<T_MOFFLINE_EQUIPMENTRow>
+        {
+            public T_MOFFLINE_EQUIPMENTDataTable()
+                : base("T_MOFFLINE_EQUIPMENT", "EQUIPMENT_ID", builder => new T_MOFFLINE_EQUIPMENTRow(builder))
+            {
+            }
+
+            public T_MOFFLINE_EQUIPMENTRow NewT_MOFFLINE_EQUIPMENTRow()
+            {
+                return (T_MOFFLINE_EQUIPMENTRow)NewRow();
+            }
+
+            public void AddT_MOFFLINE_EQUIPMENTRow(T_MOFFLINE_EQUIPMENTRow row)
+            {
+                Rows.Add(row);
+            }
+        }
+
+        public class T_MOFFLINE_CAMERADataTable : TypedDataTable<T_MOFFLINE_CAMERARow>
+        {
+            public T_MOFFLINE_CAMERADataTable()
+                : base("T_MOFFLINE_CAMERA", "CAMERA_ID", builder => new T_MOFFLINE_CAMERARow(builder))
+            {
+            }
+
+            public DataColumn CHANNEL_IDColumn
+            {
+                get { return Columns["CHANNEL_ID"]; }
+            }
+
+            public T_MOFFLINE_CAMERARow NewT_MOFFLINE_CAMERARow()
+            {
+                return (T_MOFFLINE_CAMERARow)NewRow();
+            }
+
+            public void AddT_MOFFLINE_CAMERARow(T_MOFFLINE_CAMERARow row)
+            {
+                Rows.Add(row);
+            }
+        }
+
+        public class T_MOFFLINE_EQUIPMENTRow : EquipmentTableRow
+        {
+            internal T_MOFFLINE_EQUIPMENTRow(DataRowBuilder builder)
+                : base(builder)
+            {
+            }
+        }
+
+        public class T_MOFFLINE_CAMERARow : CameraTableRow
+        {
+            internal T_MOFFLINE_CAMERARow(DataRowBuilder builder)
+                : base(builder)
+            {
+            }
+        }
+    }
+}
+
+namespace Lorvolin.Bus.Asx.Logic.Setting.OffLineEquipmentSettingDataSetTableAdapters
+{
+    /// <summary>Reads and writes T_MOFFLINE_EQUIPMENT.</summary>
+    public class T_MOFFLINE_EQUIPMENTTableAdapter : SQLiteTableAdapter<OffLineEquipmentSettingDataSet.T_MOFFLINE_EQUIPMENTDataTable>
+    {
+        public T_MOFFLINE_EQUIPMENTTableAdapter(SQLiteDBConnection connection)
+            : base(connection)
+        {
+        }
+    }
+
+    /// <summary>Reads and writes T_MOFFLINE_CAMERA.</summary>
+    public class T_MOFFLINE_CAMERATableAdapter : SQLiteTableAdapter<OffLineEquipmentSettingDataSet.T_MOFFLINE_CAMERADataTable>
+    {
+        public T_MOFFLINE_CAMERATableAdapter(SQLiteDBConnection connection)
+            : base(connection)
+        {
+        }
+    }
+}
