@@ -121,7 +121,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
 
             Assert.Null(Read(10));
             Assert.NotNull(Read(20));
-            Assert.Equal(201L, Exec("SELECT GROUP_CONCAT(CAMERA_ID) FROM T_MCAMERA") is string ids ? long.Parse(ids) : -1);
+            Assert.Equal("201", Exec("SELECT GROUP_CONCAT(CAMERA_ID) FROM T_MCAMERA"));
         }
     }
 }
