@@ -566,6 +566,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
                     // 初期化する前にデータベースのバックアップを取る
                     File.Copy(this._sqlMaintenance.DataFilePath, this._sqlMaintenance.FilePath);
+                    File.Copy(this._sqlMaintenance.DataFile2Path, this._sqlMaintenance.FilePath2, true);
                     File.Delete(this._sqlMaintenance.DataFilePath);
                     File.Copy(GetInitializeDbPath(), this._sqlMaintenance.DataFilePath);
 
@@ -637,12 +638,13 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     int liveCvbsMax = model.Live2MonitorMax;
                     int liveSdiMax = model.Live3MonitorMax;
                     // With OPT_BLUE_STAR_50, the limit is on the sum of all five counts, and the
-                    // live count is dropped to 1 when that sum exceeds 68.
+                    // four live counts are dropped to 1 when that sum exceeds 68.
                     if (ConstantManager.OptionList.Contains(LicenceKeyManage.OptionFunction.OPT_BLUE_STAR_50))
                     {
                         if (opeMax + liveMax + liveIpMax + liveCvbsMax + liveSdiMax > MAX_SCREEN)
                         {
-                            applyOldDatabase.UpdateLiveMonitorMax(1);
+                            model.LiveMonitorMax = model.Live1MonitorMax = model.Live2MonitorMax = model.Live3MonitorMax = 1;
+                            maxScreenSetting.UpdateMaxMonitorSetting(model);
                         }
                     }
                     else
@@ -772,7 +774,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     bool ret_Finally_regist = false;
                     // On the ASMR2_RENEWAL system type, every registered equipment whose catalog
                     // name is not ASR500 or ASF900 is deleted. Result becomes 12 if any was
-                    // deleted, even when the migration succeeded.
+                    // deleted and the migration succeeded; an earlier failure code stays.
                     if (LicenceKeyManage.Instance.RegistKeyInfoMainRegisted.Category == (int)LicenceKeyManage.SystemType.ASMR2_RENEWAL)
                     {
                         //ASR-500限定にする為に、コンパチ登録機器のみを登録を解除
@@ -790,7 +792,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             }
                         }
                     }
-                    if (ret_Finally_regist)
+                    if (ret_Finally_regist && this.Result == 0)
                     {
                         this.Result = 12;
                     }
@@ -1057,9 +1059,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             {
                 try
                 {
-                    // Writes to ASDB.db in the fixed data folder. On Windows this resolves to the
-                    // same file as asdb.db, because file names are case-insensitive.
-                    var path = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Lorvolin\ASM300\db\" + "ASDB.db";
+                    // Writes to asdb.db in the fixed data folder.
+                    var path = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Lorvolin\ASM300\db\" + "asdb.db";
                     var connectionString = "Data Source=" + path + ";Version=3;";
                     conn.ConnectionString = connectionString;
                     conn.Open();
@@ -1284,8 +1285,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             }
             finally
             {
-                // The timeline service is not restarted on this path, although it was stopped
-                // above for lineups other than ASM290.
+                // The services stopped above start again, the timeline service last.
                 if (this.Result != 2)
                 {
                     ret = StartWindowsService(ASDB_REMOTE_SERVICE_NAME);
@@ -1295,6 +1295,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                         if (ret == 0)
                         {
                             ret = StartWindowsService(ALARM_RECEIVER_SERVICE_NAME);
+                            if (ret == 0 && ConstantManager.Lineup != ConstantManager.LineupValue.ASM290)
+                            {
+                                ret = StartWindowsService(TIMELINE_SERVER_SERVICE_NAME);
+                            }
                         }
                     }
                     if (ret != 0)
@@ -1976,14 +1980,13 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         private void InitTLData()
         {
             // Overwrites the timeline database with the copy in the backup folder. A failure sets
-            // Result to 1 but is logged under the SqlMaintenance import name.
+            // Result to 1 but is logged under the SqlMaintenance import name; success keeps Result.
             string destFile = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Lorvolin\ASM300\db\" + DB_FILE_ASM300TL;
             string sourceFile = Lorvolin.Bus.Asx.FW.Common.ConstantManager.GetBackupPath() + @"\" + DB_FILE_ASM300TL;
 
             try
             {
                 System.IO.File.Copy(sourceFile, destFile, true);
-                this.Result = 0;
             }
             catch (Exception ex)
             {
@@ -2762,8 +2765,9 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             var ORG_path = System.Environment.GetFolderPath(
                             Environment.SpecialFolder.CommonApplicationData) + @"\Lorvolin\ASM300\db\" + "asdb.db";
                             // The path is placed into the SQL text unescaped, so a path containing
-                            // a single quote would break the statement.
-                            var attachcommandText = "ATTACH DATABASE'" + ORG_path + "' AS ORG";
+                            // a single quote would break the statement. GetFullPath gives it the
+                            // separators of the platform, as SQLite opens it itself.
+                            var attachcommandText = "ATTACH DATABASE'" + Path.GetFullPath(ORG_path) + "' AS ORG";
                             attachCom.CommandText = attachcommandText;
                             attachCom.ExecuteNonQuery();
 
@@ -2906,7 +2910,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
                             DbCommand attachCom = (DbCommand)cnn.CreateCommand();
                             var aslogpath = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Lorvolin\ASM300\db\" + "aslog.db";
-                            var attachCommmandText = "ATTACH DATABASE'" + aslogpath + "' AS ORG";
+                            var attachCommmandText = "ATTACH DATABASE'" + Path.GetFullPath(aslogpath) + "' AS ORG";
                             attachCom.CommandText = attachCommmandText;
                             attachCom.ExecuteNonQuery();
 
@@ -3217,7 +3221,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                         }
                     }
                 }
-                if (ret_Finally_regist)
+                if (ret_Finally_regist && this.Result == 0)
                 {
                     this.Result = 12;
                 }
@@ -3590,8 +3594,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             }
             finally
             {
-                // As in InitDBDataForLite, the timeline service is not started again in this
-                // finally block.
+                // As in InitDBDataForLite, the services start again, the timeline service last.
                 if (this.Result != 2)
                 {
                     ret = StartWindowsService(ASDB_REMOTE_SERVICE_NAME);
@@ -3601,6 +3604,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                         if (ret == 0)
                         {
                             ret = StartWindowsService(ALARM_RECEIVER_SERVICE_NAME);
+                            if (ret == 0 && ConstantManager.Lineup != ConstantManager.LineupValue.ASM290)
+                            {
+                                ret = StartWindowsService(TIMELINE_SERVER_SERVICE_NAME);
+                            }
                         }
                     }
                     if (ret != 0)
@@ -3897,12 +3904,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 }
                             }
                         }
-                        if (ret == 0)
-                        {
-                            // A failed start leaves refundsFlg true, because it was set to true
-                            // before the stops.
-                            refundsFlg = true;
-                        }
+                        // A failed start makes the check fail, as a failed stop does.
+                        refundsFlg = ret == 0;
                         APLog.PrintEx(APLog.TRACE, APLog.LogLevel.Trace, "DataBaseMaintenance.AsdbCheck() サービス起動　終了");
                     }
 

@@ -2,6 +2,7 @@ using System;
 using System.Data.SQLite;
 using Lorvolin.Bus.Asx.FW.APLogLib;
 using Lorvolin.Bus.Asx.FW.DBConnectionLib;
+using Lorvolin.Bus.Asx.Logic.AsDB;
 using Lorvolin.Bus.Asx.Logic.DataModel.OperationDataModel;
 
 namespace Lorvolin.Bus.Asx.Logic.ASDBRemoteObject
@@ -15,33 +16,13 @@ namespace Lorvolin.Bus.Asx.Logic.ASDBRemoteObject
         /// <summary>Reads the system settings; 0 on success, 1 when asdb.db holds no settings row.</summary>
         public int GetSystemSetting(ref SystemSettingModel systemSetting)
         {
-            int result = 1;
-            SystemSettingModel read = null;
-            SQLiteDBConnection.ExecTransCommand(connection =>
+            SystemSettingModel read;
+            if (new SystemSetting().GetSystemSetting(out read, null) != RetValue.NORMAL)
             {
-                SQLiteCommand command = new SQLiteCommand(
-                    "SELECT HTTP_PROXY_ADDRESS, HTTP_PROXY_PORT_NO, MONITOR_USE_FLG, OPE_MONITOR_MAX, LIVE_MONITOR_MAX FROM T_MSYSTEM_SETTING WHERE MANAGEMENT_SEQ = 1");
-                using (SQLiteDataReader reader = connection.ExecQuery(command, 0, 1000))
-                {
-                    if (reader.Read())
-                    {
-                        read = new SystemSettingModel
-                        {
-                            HttpProxyAddress = Convert.ToString(reader["HTTP_PROXY_ADDRESS"]),
-                            HttpProxyPortNo = Convert.ToInt32(reader["HTTP_PROXY_PORT_NO"]),
-                            MonitorUseFlag = Convert.ToBoolean(reader["MONITOR_USE_FLG"]),
-                            OpeMonitorMax = Convert.ToInt32(reader["OPE_MONITOR_MAX"]),
-                            LiveMonitorMax = Convert.ToInt32(reader["LIVE_MONITOR_MAX"]),
-                        };
-                    }
-                }
-            }, 0, 1000, false);
-            if (read != null)
-            {
-                systemSetting = read;
-                result = 0;
+                return 1;
             }
-            return result;
+            systemSetting = read;
+            return 0;
         }
 
         /// <summary>Writes a system error row to T_TLOG_INFO; messageKey names the message.</summary>

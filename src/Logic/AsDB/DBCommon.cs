@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SQLite;
 using Lorvolin.Bus.Asx.FW.DBConnectionLib;
 
@@ -29,6 +30,47 @@ namespace Lorvolin.Bus.Asx.Logic.AsDB
             update.Parameters.AddWithValue("@nextId", id + 1);
             connection.ExecCommand(update, 0, 1000);
             return id;
+        }
+
+        /// <summary>Runs the query in a transaction of its own on asdb.db (asuserdb.db) and maps each row.</summary>
+        public static List<T> Query<T>(SQLiteCommand command, Func<SQLiteDataReader, T> map, bool userDatabase)
+        {
+            List<T> rows = null;
+            SQLiteDBConnection.ExecTransCommand(connection => rows = Read(connection, command, map), 0, 1000, userDatabase);
+            return rows;
+        }
+
+        /// <summary>Runs the query on the connection and maps each row.</summary>
+        public static List<T> Read<T>(SQLiteDBConnection connection, SQLiteCommand command, Func<SQLiteDataReader, T> map)
+        {
+            List<T> rows = new List<T>();
+            using (SQLiteDataReader reader = connection.ExecQuery(command, 0, 1000))
+            {
+                while (reader.Read())
+                {
+                    rows.Add(map(reader));
+                }
+            }
+            return rows;
+        }
+
+        /// <summary>The first of the rows (a new T when there is none); BadCommonF when there is none.</summary>
+        public static RetValue First<T>(List<T> rows, out T row) where T : new()
+        {
+            row = rows.Count == 0 ? new T() : rows[0];
+            return rows.Count == 0 ? RetValue.BadCommonF : RetValue.NORMAL;
+        }
+
+        /// <summary>Runs the commands in one transaction of their own on asdb.db (asuserdb.db).</summary>
+        public static void Execute(bool userDatabase, params SQLiteCommand[] commands)
+        {
+            SQLiteDBConnection.ExecTransCommand(connection =>
+            {
+                foreach (SQLiteCommand command in commands)
+                {
+                    connection.ExecCommand(command, 0, 1000);
+                }
+            }, 0, 1000, userDatabase);
         }
     }
 }
