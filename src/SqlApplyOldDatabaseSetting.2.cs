@@ -2,7 +2,7 @@ using System;
 using System.Data.SQLite;
 using Lorvolin.Bus.Asx.FW.APLogLib;
 using Lorvolin.Bus.Asx.FW.Common;
-using Lorvolin.Bus.Asx.FW.Common.LicenceKeyManage;
+using static Lorvolin.Bus.Asx.FW.Common.LicenceKeyManage;
 using Lorvolin.Bus.Asx.FW.DBConnectionLib;
 using System.ComponentModel;
 using System.Collections.Generic;
@@ -433,7 +433,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             List<int> equipmentIdList;
 
             // ES2 Lineup以外では実施しない
-            if (ConstantManager.Lineup == ConstantManager.LineupModel.ES2)
+            if (ConstantManager.Lineup == ConstantManager.LineupValue.ES2)
             {
                 // 当てて言語
                 sqlChangeLanguage.CommandTimeout = TIME_OUT_NUM;

@@ -544,21 +544,17 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                     try
                                     {
 
-                                        // COUNT(*) always returns exactly one row, even for an
-                                        // empty table, so HasRows is true whenever this query
-                                        // succeeds on the backup. It does not tell whether the
-                                        // backup table holds any rows. If the query throws, for
-                                        // example because the table is absent from the backup, the
-                                        // empty catch leaves commandCategoryName as it was.
+                                        // If the query throws, for example because the table is
+                                        // absent from the backup, the empty catch leaves
+                                        // commandCategoryName as it was.
                                         sqlQuery.CommandText = "SELECT COUNT(*) AS COUNT FROM " + this._arrayNewTableName[count];
                                         sr = tempConnection.ExecQuery(sqlQuery);
-                                        if (sr.HasRows)
+                                        if (sr.Read() && Convert.ToInt32(sr["COUNT"]) > 0)
                                         {
                                             // Adding the table name to the list makes the check
                                             // below fail for every default row of T_MAD_CONNECT
-                                            // and T_MLAYOUT_SETTING. Their default rows are
-                                            // therefore added only when the count query on the
-                                            // backup fails.
+                                            // and T_MLAYOUT_SETTING, so their default rows are
+                                            // added only when the backup table has no rows.
                                             commandCategoryName = this._arrayNewTableName[count];
                                             listCommandCategoryName.Add(commandCategoryName);
 

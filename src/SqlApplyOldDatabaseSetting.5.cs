@@ -885,19 +885,11 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         {
             // ID
             int id = 0;
-            // コマンド作成
-            SQLiteCommand command = sqlEquipNextIdCommand;
-            // テーブル番号を設定
-            command.Parameters["@TableNum"].Value = UniqueIdNumberingTable.Equip;
-            // ID
-            command.Parameters["@OutNextId"].Value = -1;
             // With a null connection nothing runs and 0 is returned.
             if (dbConnect != null)
             {
-                // コマンド実行
-                dbConnect.ExecQuery(command, 0, 1000).Close();
                 // ID取得
-                id = (int)command.Parameters["@OutNextId"].Value;
+                id = DBCommon.GetNextId(dbConnect, UniqueIdNumberingTable.Equip);
             }
 
             return id;

@@ -107,7 +107,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     sqlInsertCamera2.Parameters["@FOUR_STREAM_CHANNEL_NAME"].Value = cameraInfo2.FourStreamChName;
                     sqlInsertCamera2.Parameters["@MIKAMI"].Value = cameraInfo2.Mikami;
                     sqlInsertCamera2.Parameters["@ALLOC_ID"].Value = cameraInfo2.AllocID;
-                    sqlInsertCamera2.Parameters["@AUTHENTICATION"].Value = cameraInfo2.Authentication;
+                    sqlInsertCamera2.Parameters["@Authentication"].Value = cameraInfo2.Authentication;
                     dbConnect.ExecCommand(sqlInsertCamera2, 0, 1000);
                 }
             }
@@ -229,11 +229,11 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             int valueIndex = Array.IndexOf(columnArray, columnName);
 
             // カラム数、値の数が正しい場合
-            if (valueArray.Length > valueIndex)
+            if (valueIndex >= 0 && valueArray.Length > valueIndex)
             {
 
                 // １，０に項目を変更する
-                Regex rep = new Regex("^(N')|'$");
+                Regex rep = new Regex("^N?'|'$");
                 string convertedValue = rep.Replace(valueArray[valueIndex], "");
                 bool isParsed = false;
                 // Boolean.TryParse ignores case and surrounding spaces, so "true" and "FALSE" both
@@ -290,7 +290,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             int valueIndex = Array.IndexOf(columnArray, columnName);
 
             // カラム数、値の数が正しい場合
-            if (valueArray.Length > valueIndex)
+            if (valueIndex >= 0 && valueArray.Length > valueIndex)
             {
                 // The token is returned as it appears in the statement, quotes and any N prefix
                 // included.
@@ -316,7 +316,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             int valueIndex = Array.IndexOf(columnArray, columnName);
 
             // カラム数、値の数が正しい場合
-            if (valueArray.Length > valueIndex)
+            if (valueIndex >= 0 && valueArray.Length > valueIndex)
             {
                 // The comparison uses the raw token, so checkValue must match its quoting exactly,
                 // for example N'abc' rather than abc.
@@ -346,7 +346,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             int valueIndex = Array.IndexOf(columnArray, columnName);
 
             // カラム数、値の数が正しい場合
-            if (valueArray.Length > valueIndex)
+            if (valueIndex >= 0 && valueArray.Length > valueIndex)
             {
                 Regex rep = new Regex("^(N')|'$");
                 string targetValue = rep.Replace(valueArray[valueIndex], "");
@@ -379,7 +379,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             int valueIndex = Array.IndexOf(columnArray, columnName);
 
             // カラム数、値の数が正しい場合
-            if (valueArray.Length > valueIndex)
+            if (valueIndex >= 0 && valueArray.Length > valueIndex)
             {
                 Regex rep = new Regex("^(N')|'$");
                 string targetValue = rep.Replace(valueArray[valueIndex], "");

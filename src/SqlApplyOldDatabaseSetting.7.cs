@@ -113,7 +113,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             // 
             // sqlCreatTempDatabase
             // 
-            this.sqlCreatTempDatabase.CommandText = "SELECT * FROM            T_MVERSION";
+            this.sqlCreatTempDatabase.CommandText = "ATTACH DATABASE @backUpFilePass AS ASDB_BACKUP;\r\nVACUUM ASDB_BACKUP INTO @dataFilePass";
+            this.sqlCreatTempDatabase.Parameters.AddRange(new System.Data.SQLite.SQLiteParameter[] {
+            new System.Data.SQLite.SQLiteParameter("@backUpFilePass", System.Data.DbType.String),
+            new System.Data.SQLite.SQLiteParameter("@dataFilePass", System.Data.DbType.String)});
             // 
             // sqlCheckTable
             // 

@@ -268,6 +268,9 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
             // デザイナ必須
             InitializeComponent();
+
+            // ダンプファイルパスを取得
+            GetDumpFilePath();
         }
 
         /// <summary>
@@ -291,10 +294,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             // ファイルパスを作成
             string dumpfilePath = "\\DumpFile_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt";
 
-            // Only the file name of the joined path is kept, so the dump file lands at the root of
-            // the system drive, e.g. C:\DumpFile_yyyyMMddHHmmss.txt, stamped to the second at
-            // construction. The constructor taking a container does not call this method.
-            _dumpFilePath = Path.GetPathRoot(Environment.SystemDirectory) + Path.GetFileName(tempPath + dumpfilePath);
+            // The dump file lies in the chosen folder, stamped to the second at construction.
+            _dumpFilePath = tempPath + dumpfilePath;
         }
 
         // E2.0 2013 Mod START -->
@@ -363,17 +364,17 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             }
             finally
             {
+                if (reader != null)
+                {
+                    reader.Close();
+                    reader.Dispose();
+                }
+
                 // 接続されている場合
                 if (conn != null)
                 {
                     // 閉じる
                     conn.Close();
-                }
-
-                if (reader != null)
-                {
-                    reader.Close();
-                    reader.Dispose();
                 }
             }
 
@@ -520,6 +521,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     // 一番近いバージョンを抑えておく
                     if (maxVersion < versionNumber)
                     {
+                        maxVersion = versionNumber;
                         maxCount = i;
                     }
 
@@ -723,7 +725,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             {
                 APLog.Print("SqlApplyOldDatabaseSetting", APLog.LogLevel.Error, "ApplyOldDatabaseExecTrans() ★SqlException ex=" + sqlEx.ToString());
                 // 処理結果をログに出力
-                this.WriteAPLogSqlException(sqlEx);
+                WriteAPLogSqlException(sqlEx);
 
                 // デフォルトはFalse
                 this._retValue = 1;
@@ -866,7 +868,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             {
                 APLog.Print("SqlApplyOldDatabaseSetting", APLog.LogLevel.Error, "CheckApplyDBVersion() ★SqlException ex=" + sqlEx.ToString());
                 // 処理結果をログに出力
-                this.WriteAPLogSqlException(sqlEx);
+                WriteAPLogSqlException(sqlEx);
                 // 例外発生を親プロシージャに通達する。
                 throw;
             }
@@ -975,7 +977,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             {
                 APLog.Print("SqlApplyOldDatabaseSetting", APLog.LogLevel.Error, "CheckApplyDBVersion() ★SqlException ex=" + sqlEx.ToString());
                 // 処理結果をログに出力
-                this.WriteAPLogSqlException(sqlEx);
+                WriteAPLogSqlException(sqlEx);
                 // 例外発生を親プロシージャに通達する。
                 throw;
             }
