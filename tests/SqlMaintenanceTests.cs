@@ -38,10 +38,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
         }
 
         [Fact]
-        public void Registry_table_carries_the_settings_and_an_empty_one_is_an_error()
+        public void Registry_table_carries_the_settings_and_a_missing_one_is_an_error()
         {
             SqlMaintenance read = new SqlMaintenance();
-            SQLiteDBConnection.ExecTransCommand(read.GetRegistrySettingExecTrans, 0, 1000, false);
+            Assert.ThrowsAny<SQLiteException>(() => SQLiteDBConnection.ExecTransCommand(read.GetRegistrySettingExecTrans, 0, 1000, false));
             Assert.Equal(1, read.Result);
 
             SqlMaintenance written = new SqlMaintenance { LanguageValue = "ja", HourFormatValue = 1, PlayStream = 2, TabFixedSetting = 3 };
