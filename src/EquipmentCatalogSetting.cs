@@ -82,7 +82,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         private string _proxyHostName;
         private int _proxyPort;
         private EquipmentCatalogInfo _equipmentCatalogInfo;
-        private ResultType _result;
+        private ResultType _result = ResultType.NG;
         private WorkProgressDialog _workProgressDialog;
         private BackgroundWorker _bw;
         private EquipmentHardwareType _equipmentType;
@@ -545,12 +545,17 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                                 {
                                                     break;
                                                 }
+                                                if (val < verDef[pos])
+                                                {
+                                                    pos = verDef.Length;
+                                                    break;
+                                                }
                                             }
                                         }
 
-                                        // pos equals verDef.Length only when the loop ran to the
-                                        // end without a break, so no part was greater than its
-                                        // reference.
+                                        // pos equals verDef.Length when a part was smaller than its
+                                        // reference before any part was greater, or when no part
+                                        // differed.
                                         if (pos >= verDef.Length)
                                         {
                                             //バージョン不正：前方一致でバージョンが合わない場合
@@ -816,6 +821,9 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     //該当がない場合は規定通りにIND_CAPABILITY_CAMERAを使用する
                     getInfoData.Item.CatalogName = "IND_CAPABILITY_CAMERA";
                 }
+                // The model is now a capability camera, so the BadVersion that CheckCatalogName
+                // recorded for its unknown catalog name no longer applies to what follows.
+                _result = ResultType.NG;
             }
 
             //進捗報告
@@ -1503,14 +1511,13 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
                     if (_equipmentType == EquipmentHardwareType.RECORDER)
                     {
-                        // This is the second request in the same iteration, with no wait. Unlike
-                        // the other checks, this one does not stop on AuthenticationErr, so that
-                        // result goes on to the direct server queries and retries.
+                        // This is the second request in the same iteration, with no wait.
                         getInfoData = GetInfoCgiSender.SendGetInfoCgi(httpConn, _equipmentType);
                         if (getInfoData.Result == CatalogInfoCallCgiResult.Ok ||
                             getInfoData.Result == CatalogInfoCallCgiResult.AccessDeniedError ||
                             getInfoData.Result == CatalogInfoCallCgiResult.PreviousModelDLError ||
-                            getInfoData.Result == CatalogInfoCallCgiResult.UnauthorizedError)
+                            getInfoData.Result == CatalogInfoCallCgiResult.UnauthorizedError ||
+                            getInfoData.Result == CatalogInfoCallCgiResult.AuthenticationErr)
                         {
                             break;
                         }
@@ -1572,6 +1579,11 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                             {
                                                 if (val > verDef[pos])
                                                 {
+                                                    break;
+                                                }
+                                                if (val < verDef[pos])
+                                                {
+                                                    pos = verDef.Length;
                                                     break;
                                                 }
                                             }
@@ -1807,12 +1819,19 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 {
                     getInfoData.Item.CatalogName = "IND_CAMERA_4K2K";
                 }
+                else if (CameraSettingManager.Instance.CheckH265Function(getInfoData.Item.DispCatalogName))
+                {
+                    getInfoData.Item.CatalogName = "IND_H265_CAMERA";
+                }
                 else
                 {
                     //該当がない場合は規定通りにIND_CAPABILITY_CAMERAを使用する
                     getInfoData.Item.CatalogName = "IND_CAPABILITY_CAMERA";
                 }
 
+                // The model is now a capability camera, so the BadVersion that CheckCatalogName
+                // recorded for its unknown catalog name no longer applies to what follows.
+                _result = ResultType.NG;
             }
 
             //進捗報告
@@ -2440,7 +2459,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     return false;
                 case CatalogInfoCallCgiResult.PreviousModelError:
                     // This lowers _result to NotSupport (2) only from NG (3) or above. A
-                    // BadVersion (1) already recorded by CheckCatalogName survives.
+                    // lower code already recorded survives.
                     if (_result > ResultType.NotSupport)
                     {
                         _result = ResultType.NotSupport;

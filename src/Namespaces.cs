@@ -7,3 +7,5 @@ namespace Lorvolin.Bus.Asx.Data.Collections.Generic { }
 namespace Lorvolin.Bus.Asx.EquipmentManager { }
 namespace Lorvolin.Bus.Asx.Framework { }
 namespace Lorvolin.Bus.Asx.Logic.DeviceInfo { }
+namespace Lorvolin.Bus.Asx.Logic.Equipments.Interface { }
+namespace Lorvolin.Bus.Asx.FW.Equipments.ArgumentData { }

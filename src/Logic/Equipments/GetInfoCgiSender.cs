@@ -1,0 +1,31 @@
+using System;
+using Lorvolin.Bus.Asx.FW.CgiLib;
+
+namespace Lorvolin.Bus.Asx.Logic.Equipments
+{
+    /// <summary>Sends the GetInfo CGI, which asks a device what it is.</summary>
+    public static class GetInfoCgiSender
+    {
+        /// <summary>
+        /// Asks the device what it is; never null. A device that reports another kind than the
+        /// one asked for gives EquipmentTypeError.
+        /// </summary>
+        public static GetInfoData SendGetInfoCgi(HttpConnection connection, EquipmentHardwareType type)
+        {
+            GetInfoData getInfo = (GetInfoData)CgiSender.Instance.CallCgi(connection, "GetInfo_Cgi", CgiSender.GetRandomValue);
+            EquipmentHardwareType reported;
+            if (getInfo.Result == CatalogInfoCallCgiResult.Ok &&
+                !(Enum.TryParse(getInfo.Kind, true, out reported) && reported == type))
+            {
+                getInfo.Result = CatalogInfoCallCgiResult.EquipmentTypeError;
+            }
+            return getInfo;
+        }
+
+        /// <summary>Asks a camera what it is, to learn its firmware version for its capability.</summary>
+        public static GetInfoData SendGetInfoCgiForCapability(HttpConnection connection)
+        {
+            return SendGetInfoCgi(connection, EquipmentHardwareType.Camera);
+        }
+    }
+}
