@@ -13,6 +13,9 @@ namespace Lorvolin.Bus.Asx.FW.CgiLib
     /// </summary>
     public class HttpConnection
     {
+        /// <summary>How long a request may take, in milliseconds.</summary>
+        private const int RequestTimeout = 10000;
+
         /// <summary>How the device authenticates a request.</summary>
         public enum AuthenticationType
         {
@@ -44,9 +47,6 @@ namespace Lorvolin.Bus.Asx.FW.CgiLib
         public bool Ssl { get; private set; }
         public AuthenticationType Authentication { get; private set; }
 
-        /// <summary>How long a request may take, in milliseconds.</summary>
-        public int Timeout { get; set; } = 10000;
-
         /// <summary>
         /// Sends a GET request for a CGI (path and query) to the device and returns the text of its
         /// answer, or null when no answer came. statusCode is the HTTP status of the answer,
@@ -57,8 +57,8 @@ namespace Lorvolin.Bus.Asx.FW.CgiLib
         {
             Uri uri = new Uri((Ssl ? "https://" : "http://") + HostName + ":" + Port + pathAndQuery);
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri);
-            request.Timeout = Timeout;
-            request.ReadWriteTimeout = Timeout;
+            request.Timeout = RequestTimeout;
+            request.ReadWriteTimeout = RequestTimeout;
             request.Proxy = UseProxy ? new WebProxy(ProxyHostName, ProxyPort) : null;
             bool credentialsSent = !string.IsNullOrEmpty(UserName);
             if (credentialsSent)
