@@ -24,3 +24,5 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.IF { }
 namespace EvApi { }
 namespace ViApi { }
 namespace RegistryRemoteObjectManager { }
+namespace Lorvolin.Bus.Asx.Logic.Equipments.Interface { }
+namespace Lorvolin.Bus.Asx.FW.Equipments.ArgumentData { }
