@@ -65,12 +65,25 @@ namespace Lorvolin.Bus.Asx.FW.CgiLib
         /// </summary>
         public object CallCgi(HttpConnection connection, string cgiKey, Func<string> randomValue)
         {
+            return CallCgi(connection, cgiKey, randomValue, null);
+        }
+
+        /// <summary>As CallCgi; the arguments go into the request's query, URL-encoded.</summary>
+        public object CallCgi(HttpConnection connection, string cgiKey, Func<string> randomValue, IDictionary<string, string> arguments)
+        {
             KeyValuePair<string, Type> cgi;
             if (!_cgis.TryGetValue(cgiKey, out cgi))
             {
                 throw new ArgumentException("No CGI named " + cgiKey, "cgiKey");
             }
             string path = cgi.Key + (cgi.Key.Contains("?") ? "&" : "?") + "rand=" + randomValue();
+            if (arguments != null)
+            {
+                foreach (KeyValuePair<string, string> argument in arguments)
+                {
+                    path += "&" + Uri.EscapeDataString(argument.Key) + "=" + Uri.EscapeDataString(argument.Value ?? string.Empty);
+                }
+            }
             HttpStatusCode statusCode;
             bool authenticationErr;
             string answer = connection.Get(path, out statusCode, out authenticationErr);
