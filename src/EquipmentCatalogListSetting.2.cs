@@ -257,6 +257,11 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 {
                                     break;
                                 }
+                                if (int.TryParse(versionParts[i2], out versionNum) && (versionNum < checkVersion[i2]))
+                                {
+                                    i2 = checkVersion.Length;
+                                    break;
+                                }
                             }
                             // VIServer対応　String151s START
                             if (i2 >= checkVersion.Length)

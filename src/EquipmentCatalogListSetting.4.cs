@@ -104,11 +104,16 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 EquipmentCatalogSetting.ResultType result = EquipmentCatalogSetting.ResultType.NG;
 
                                 // When offline targets are excluded, an offline device is skipped
-                                // without any result being reported for it.
+                                // without any result being reported for it; it is still counted,
+                                // so that the wait loop below ends.
                                 if (dt.OffLineFlag)
                                 {
                                     if (!_targetOffline)
                                     {
+                                        lock (deviceCountLock)
+                                        {
+                                            deviceCount++;
+                                        }
                                         continue;
                                     }
                                 }

@@ -784,7 +784,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             // stored recorder has the same display name.
             if (equipmentType == EquipmentHardwareType.Recorder)
             {
-                if (_editType == EditType.Setting)
+                if (_editType == EquipmentCatalogSetting.EditType.Setting)
                 {
                     foreach (Logic.Equipments.HdrInfoItem item in hdrInfo.Items)
                     {

@@ -50,6 +50,7 @@ using Lorvolin.Bus.Asx.Logic;
 using Lorvolin.Bus.Asx.Logic.Availability;
 using Lorvolin.Bus.Asx.Logic.DataModel;
 using Lorvolin.Bus.Asx.Logic.DataModel.DeviceEditorDataModel;
+using DeviceEditorDataModel = Lorvolin.Bus.Asx.Logic.DataModel.DeviceEditorDataModel;
 using Lorvolin.Bus.Asx.Logic.DataModel.OperationDataModel;
 using Lorvolin.Bus.Asx.Logic.Equipments;
 using Lorvolin.Bus.Asx.Logic.Equipments.Common;
@@ -437,12 +438,17 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                                 {
                                                     break;
                                                 }
+                                                if (v < base_ver[j])
+                                                {
+                                                    j = base_ver.Length;
+                                                    break;
+                                                }
                                             }
                                         }
 
-                                        // j only reaches the array length when no part broke out
-                                        // of the loop, which means no part was greater than its
-                                        // base.
+                                        // j only reaches the array length when no part was
+                                        // greater than its base before a lower one, that is when
+                                        // the version is not newer than the base.
                                         if (j >= base_ver.Length)
                                         {
                                             APLog.Print("EquipmentCatalogSetting", APLog.LogLevel.Trace, "workProgressDialog_DoWork ★VIサーバーのバージョン不正の為終了");
@@ -1021,7 +1027,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 item.CatalogName = "CAPABILITY_CAMERA";
                                 // The camera is queried directly only when the default target is
                                 // Camera; the connection uses no proxy and the channel's own
-                                // credentials with the recorder's authentication type.
+                                // credentials and authentication type.
                                 if (_defaultGetTarget == EquipmentCatalogSetting.GetTarget.Camera)
                                 {
                                     // カメラならCapaivility描く有無チェック
@@ -1029,7 +1035,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                     // レコーダー配下のカメラのCapability情報を取得(独自機能のみCapability情報作成
                                     APLog.Print("EquipmentCatalogSetting", APLog.LogLevel.Trace, "workProgressDialog_DoWork レコーダー下カメラのCapability情報取得開始");
                                     HttpConnection cCon = new HttpConnection(
-                                        item.IPAddress, item.Port, null, 0, false, item.UserId, item.Password, item.Ssl, (HttpConnection.AuthenticationType)param.Authentication);
+                                        item.IPAddress, item.Port, null, 0, false, item.UserId, item.Password, item.Ssl, item.Authentication);
                                     if (CapabilityInfoCommon.ExistCapabilityInfo(item.DispCatalogName) // 機材関連ツールにCapability情報があるか？
                                         && !_eqCatalogSetteing.checkRS485Camera(item.DispCatalogName) // RS485でないか？
                                         && !_eqCatalogSetteing.CheckSpecialDispCatalogName(item, cCon)) // TemplateItemが存在するか？（パラメータ未対応カメラか？）
@@ -1162,7 +1168,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                         // レコーダー配下のカメラのCapability情報を取得(独自機能のみCapability情報作成
                                         APLog.Print("EquipmentCatalogSetting", APLog.LogLevel.Trace, "workProgressDialog_DoWork レコーダー下カメラのCapability情報取得開始");
                                         HttpConnection cCon = new HttpConnection(
-                                            item.IPAddress, item.Port, null, 0, false, item.UserId, item.Password, item.Ssl, (HttpConnection.AuthenticationType)param.Authentication);
+                                            item.IPAddress, item.Port, null, 0, false, item.UserId, item.Password, item.Ssl, item.Authentication);
                                         if (CapabilityInfoCommon.ExistCapabilityInfo(item.DispCatalogName) // 機材関連ツールにCapability情報があるか？
                                             && !_eqCatalogSetteing.checkRS485Camera(item.DispCatalogName) // RS485でないか？
                                             && !_eqCatalogSetteing.CheckSpecialDispCatalogName(item, cCon)) // TemplateItemが存在するか？（パラメータ未対応カメラか？）
@@ -1214,7 +1220,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                     // レコーダー配下のカメラのCapability情報を取得(独自機能のみCapability情報作成
                                     APLog.Print("EquipmentCatalogSetting", APLog.LogLevel.Trace, "workProgressDialog_DoWork レコーダー下カメラのCapability情報取得開始");
                                     HttpConnection cCon = new HttpConnection(
-                                        item.IPAddress, item.Port, null, 0, false, item.UserId, item.Password, item.Ssl, (HttpConnection.AuthenticationType)param.Authentication);
+                                        item.IPAddress, item.Port, null, 0, false, item.UserId, item.Password, item.Ssl, item.Authentication);
                                     if (CapabilityInfoCommon.ExistCapabilityInfo(item.DispCatalogName) // 機材関連ツールにCapability情報があるか？
                                         && !_eqCatalogSetteing.checkRS485Camera(item.DispCatalogName) // RS485でないか？
                                         && !_eqCatalogSetteing.CheckSpecialDispCatalogName(item, cCon)) // TemplateItemが存在するか？（パラメータ未対応カメラか？）

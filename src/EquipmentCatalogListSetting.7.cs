@@ -63,7 +63,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
             string IpAddress = param.IpAddress;
             int Port = param.HttpPort;
-            string EquipmentType = param.EquipmentType;
+            string EquipmentType = param.EquipmentType.ToString();
             string userName = param.UserName;
             SecureString password = SecureStringConverter.Encode(param.Password); //[Rev3.10 E-4]
             bool isProxy = param.ProxyFlag;
@@ -79,7 +79,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
             // The true flag selects the SSL connection that is tried first.
             HttpConnection conn = new HttpConnection(param.IpAddress, param.HttpPort,
-                                           _proxyHostName, _proxyPort, _useProxy,
+                                           _proxyHostName, _proxyPort, isProxy,
                                            param.UserName, SecureStringConverter.Encode(param.Password), //[Rev3.10 E-4]
                                            true, HttpConnection.AuthenticationType.Digest);
 
@@ -99,7 +99,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 // The second attempt differs from the first only by the false flag, which means
                 // plain HTTP.
                 HttpConnection conn2 = new HttpConnection(param.IpAddress, param.HttpPort,
-                               _proxyHostName, _proxyPort, _useProxy,
+                               _proxyHostName, _proxyPort, isProxy,
                                param.UserName, SecureStringConverter.Encode(param.Password), //[Rev3.10 E-4]
                                false, HttpConnection.AuthenticationType.Digest);
 
@@ -127,7 +127,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
             string IpAddress = param.IpAddress;
             int Port = param.HttpPort;
-            string EquipmentType = param.EquipmentType;
+            string EquipmentType = param.EquipmentType.ToString();
             string userName = param.UserName;
             SecureString password = SecureStringConverter.Encode(param.Password);
             bool isProxy = param.ProxyFlag;
@@ -140,7 +140,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             ProductType.Instance.Load();
 
             HttpConnection conn = new HttpConnection(param.IpAddress, param.HttpPort,
-                                           _proxyHostName, _proxyPort, _useProxy,
+                                           _proxyHostName, _proxyPort, isProxy,
                                            param.UserName, SecureStringConverter.Encode(param.Password),
                                            true, HttpConnection.AuthenticationType.Digest);
 
@@ -156,7 +156,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             if (secureInfoData == null || secureInfoData.Item == null)
             {
                 HttpConnection conn2 = new HttpConnection(param.IpAddress, param.HttpPort,
-                               _proxyHostName, _proxyPort, _useProxy,
+                               _proxyHostName, _proxyPort, isProxy,
                                param.UserName, SecureStringConverter.Encode(param.Password),
                                false, HttpConnection.AuthenticationType.Digest);
 

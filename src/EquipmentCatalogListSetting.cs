@@ -517,6 +517,11 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                     {
                                         break;
                                     }
+                                    if (tempVerNum < minVer[index])
+                                    {
+                                        index = minVer.Length;
+                                        break;
+                                    }
                                 }
                             }
                             if (index >= minVer.Length)
@@ -586,7 +591,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     }
                 }
 
-                System.Threading.Thread.Sleep(_retryWaitTime);
+                System.Threading.Thread.Sleep(httpRetryWaitTime);
             }
             // A successful status is downgraded to NetworkError when CheckResult does not accept
             // the final reply.

@@ -2633,6 +2633,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         {
             AddType = 0,
             UpdateType = 1,
+            Setting = AddType,
+            Setup = AddType,
         }
 
         /// <summary>
@@ -2642,6 +2644,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         {
             Recorder = 0,
             Camera = 1,
+            Capability = 2,
         }
 
         /// <summary>

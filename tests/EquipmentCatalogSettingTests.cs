@@ -175,18 +175,24 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
         [Fact]
         public void getInstallLanguage_reads_the_install_language()
         {
+            AssertReadsInstallLanguage(() => new EquipmentCatalogSetting().getInstallLanguage());
+        }
+
+        /// <summary>read gives the install language of the machine's registry, "" when none is set.</summary>
+        internal static void AssertReadsInstallLanguage(Func<string> read)
+        {
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Lorvolin\ASM300"))
             {
                 key.SetValue("LanguageDefault", "en-US");
                 try
                 {
-                    Assert.Equal("en-US", new EquipmentCatalogSetting().getInstallLanguage());
+                    Assert.Equal("en-US", read());
                 }
                 finally
                 {
                     key.DeleteValue("LanguageDefault");
                 }
-                Assert.Equal("", new EquipmentCatalogSetting().getInstallLanguage());
+                Assert.Equal("", read());
             }
         }
     }

@@ -15,13 +15,22 @@
 //   <node ip="..."/>                                    server nodes
 //   <evServer serial="..."/> <viServer version="..." serial="..."/>   server SDK answers
 //   <unsupported path="/cgi-bin/..."/>                  a CGI the device does not have (404)
+//   <secure connection="1" licenses="2" settedLicenses="1" cipherKey="..."/>   a recorder's secure
+//                                                       information; a camera's https="0|1" and enc="0|1"
+//                                                       give its HTTPS and encryption states
 // </device>
-// Every request needs the user and password (Basic or Digest as auth says); wrong ones get 401.
+// Every request needs the user and password (Basic or Digest as auth says); wrong ones get 401. The
+// cipher CGI is also let in by the UID of a logon session alone (_uids).
+// The port answers HTTP and HTTPS (TLS with StandInCertificate): a relay hands each connection, TLS
+// taken off, to the HTTP server behind it.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
@@ -38,6 +47,11 @@ namespace DeviceStandIn
         private readonly XmlElement _device;
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<XmlElement, DeviceServer> _cameras = new Dictionary<XmlElement, DeviceServer>();
+        private readonly TcpListener _relay;
+        private readonly int _httpPort;
+
+        /// <summary>The UIDs of the open logon sessions: the logon CGI adds them, the release CGI removes them.</summary>
+        private readonly HashSet<string> _uids = new HashSet<string>();
 
         private DeviceServer(XmlElement device, int port)
         {
@@ -49,10 +63,14 @@ namespace DeviceStandIn
                     _cameras[camera] = new DeviceServer(camera, 0);
                 }
             }
-            Port = port == 0 ? FreePort() : port;
-            _listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
+            _httpPort = FreePort();
+            _listener.Prefixes.Add("http://127.0.0.1:" + _httpPort + "/");
             _listener.Start();
+            _relay = new TcpListener(IPAddress.Loopback, port);
+            _relay.Start();
+            Port = ((IPEndPoint)_relay.LocalEndpoint).Port;
             new Thread(Listen) { IsBackground = true }.Start();
+            new Thread(AcceptRelayed) { IsBackground = true }.Start();
         }
 
         /// <summary>Serves the device that the file describes; port 0 takes a free port.</summary>
@@ -83,6 +101,7 @@ namespace DeviceStandIn
 
         public void Dispose()
         {
+            _relay.Stop();
             _listener.Close();
             foreach (DeviceServer camera in _cameras.Values)
             {
@@ -90,13 +109,71 @@ namespace DeviceStandIn
             }
         }
 
-        private static int FreePort()
+        /// <summary>A port of 127.0.0.1 that nothing listens on.</summary>
+        public static int FreePort()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             return port;
+        }
+
+        private void AcceptRelayed()
+        {
+            while (true)
+            {
+                TcpClient client;
+                try
+                {
+                    client = _relay.AcceptTcpClient();
+                }
+                catch (Exception)
+                {
+                    return; // stopped
+                }
+                new Thread(() => Relay(client)) { IsBackground = true }.Start();
+            }
+        }
+
+        /// <summary>Hands one connection to the HTTP server; a connection that opens with a TLS handshake (0x16) is decrypted first.</summary>
+        private void Relay(TcpClient client)
+        {
+            try
+            {
+                using (client)
+                using (TcpClient server = new TcpClient("127.0.0.1", _httpPort))
+                {
+                    Stream stream = client.GetStream();
+                    byte[] first = new byte[1];
+                    if (client.Client.Receive(first, SocketFlags.Peek) == 1 && first[0] == 0x16)
+                    {
+                        SslStream ssl = new SslStream(stream);
+                        ssl.AuthenticateAsServer(StandInCertificate.Certificate);
+                        stream = ssl;
+                    }
+                    Stream inner = server.GetStream();
+                    new Thread(() => Copy(stream, inner)) { IsBackground = true }.Start();
+                    Copy(inner, stream);
+                }
+            }
+            catch (Exception)
+            {
+                // the client or the server went away
+            }
+        }
+
+        private static void Copy(Stream from, Stream to)
+        {
+            try
+            {
+                from.CopyTo(to);
+            }
+            catch (Exception)
+            {
+                // either side closed
+            }
+            to.Close();
         }
 
         private void Listen()
@@ -131,7 +208,7 @@ namespace DeviceStandIn
             HttpListenerResponse response = context.Response;
             int status = 200;
             string text = "";
-            if (!Authorized(context.Request))
+            if (!Authorized(context.Request) && !(context.Request.Url.AbsolutePath == "/cgi-bin/cipher" && KnownUid(context.Request.QueryString["uid"])))
             {
                 status = 401;
                 response.AddHeader("WWW-Authenticate", Attribute(_device, "auth", "Basic") == "Digest"
@@ -140,7 +217,7 @@ namespace DeviceStandIn
             }
             else
             {
-                text = AnswerText(context.Request.Url.AbsolutePath, ref status);
+                text = AnswerText(context.Request.Url.AbsolutePath, context.Request.QueryString, ref status);
             }
             byte[] body = Encoding.UTF8.GetBytes(text);
             response.StatusCode = status;
@@ -151,7 +228,7 @@ namespace DeviceStandIn
         }
 
         /// <summary>The answer text of a CGI path, computed from the description.</summary>
-        private string AnswerText(string path, ref int status)
+        private string AnswerText(string path, NameValueCollection query, ref int status)
         {
             StringBuilder text = new StringBuilder();
             if (_device.SelectSingleNode("unsupported[@path='" + path + "']") != null)
@@ -240,11 +317,42 @@ namespace DeviceStandIn
                         Line(text, attribute.Name, attribute.Value);
                     }
                     break;
+                // issue 8: a recorder's secure information and cipher key, for the UID of a logon
+                case "/cgi-bin/secureinfo":
+                case "/cgi-bin/cipher":
+                    XmlElement secure = (XmlElement)_device.SelectSingleNode("secure");
+                    if (secure == null || string.IsNullOrEmpty(query["uid"]))
+                    {
+                        status = secure == null ? 404 : 403;
+                    }
+                    else if (path == "/cgi-bin/cipher")
+                    {
+                        Line(text, "key", secure.GetAttribute("cipherKey"));
+                    }
+                    else
+                    {
+                        List<XmlElement> channels = _device.SelectNodes("camera").Cast<XmlElement>().ToList();
+                        Line(text, "secconnection", Attribute(secure, "connection", "0"));
+                        Line(text, "sechttpsport", Port.ToString(CultureInfo.InvariantCulture));
+                        Line(text, "totallicenses", Attribute(secure, "licenses", "0"));
+                        Line(text, "settedlicenses", Attribute(secure, "settedLicenses", "0"));
+                        Line(text, "httpsstatus", string.Join(",", channels.Select(c => Attribute(c, "https", "0"))));
+                        Line(text, "encstatus", string.Join(",", channels.Select(c => Attribute(c, "enc", "0"))));
+                    }
+                    break;
                 default:
                     status = 404;
                     break;
             }
             return text.ToString();
+        }
+
+        private bool KnownUid(string uid)
+        {
+            lock (_uids)
+            {
+                return uid != null && _uids.Contains(uid);
+            }
         }
 
         private void Channels(StringBuilder text, string prefix, IEnumerable<XmlElement> channels)

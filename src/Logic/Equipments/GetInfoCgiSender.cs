@@ -22,6 +22,16 @@ namespace Lorvolin.Bus.Asx.Logic.Equipments
             return getInfo;
         }
 
+        /// <summary>
+        /// Asks a concurrent-access licence (CAL) server what it is; never null, and its Item is
+        /// an empty one when the server did not answer.
+        /// </summary>
+        public static GetInfoData GetCalServerInfo(HttpConnection connection)
+        {
+            GetInfoData getInfo = (GetInfoData)CgiSender.Instance.CallCgi(connection, "GetInfo_Cgi", CgiSender.GetRandomValue);
+            return getInfo.Item != null ? getInfo : new GetInfoData(getInfo.Result, new GetInfoItem(null, null, null, null));
+        }
+
         /// <summary>Asks a camera what it is, to learn its firmware version for its capability.</summary>
         public static GetInfoData SendGetInfoCgiForCapability(HttpConnection connection)
         {

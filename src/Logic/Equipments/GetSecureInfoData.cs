@@ -1,3 +1,5 @@
+using DataModel.DeviceEditorDataModel;
+
 namespace Lorvolin.Bus.Asx.Logic.Equipments
 {
     /// <summary>
@@ -6,5 +8,11 @@ namespace Lorvolin.Bus.Asx.Logic.Equipments
     /// </summary>
     public class GetSecureInfoData
     {
+        public GetSecureInfoData(SecureInfoData item)
+        {
+            Item = item;
+        }
+
+        public SecureInfoData Item { get; private set; }
     }
 }
