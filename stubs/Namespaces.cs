@@ -2,3 +2,4 @@
 // They are declared empty; the library compiles this file too, so its using directives resolve.
 namespace Fw { }
 namespace Lorvolin.HcNet.VSM.FW { }
+namespace Lorvolin.Bus.AdminConsole.AcCommon { }

@@ -15,6 +15,7 @@
 //   <node ip="..."/>                                    server nodes
 //   <evServer serial="..."/> <viServer version="..." serial="..."/>   server SDK answers
 //   <unsupported path="/cgi-bin/..."/>                  a CGI the device does not have (404)
+//   <setbin>lines</setbin>                              a recorder's settings file (see the settings session)
 // </device>
 // Every request needs the user and password (Basic or Digest as auth says); wrong ones get 401.
 using System;
@@ -140,7 +141,7 @@ namespace DeviceStandIn
             }
             else
             {
-                text = AnswerText(context.Request.Url.AbsolutePath, ref status);
+                text = RecorderSessionText(context.Request, ref status) ?? AnswerText(context.Request.Url.AbsolutePath, ref status);
             }
             byte[] body = Encoding.UTF8.GetBytes(text);
             response.StatusCode = status;
@@ -313,6 +314,59 @@ namespace DeviceStandIn
             using (MD5 md5 = MD5.Create())
             {
                 return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(text)).Select(b => b.ToString("x2")));
+            }
+        }
+
+        // The recorder's settings session (RecorderBinFileComponent). One client at a time holds the
+        // recorder's UID:
+        //   /cgi-bin/uid?client=NAME     200 "uid=..." (the same UID again for the client that holds it);
+        //                                409 while another client holds it
+        //   /cgi-bin/releaseuid?uid=UID  200, and the UID is free; 409 when UID is not the one held
+        //   /cgi-bin/setbin?uid=UID      200 with the settings file: the lines of the description's
+        //                                <setbin> element; 409 without the UID held; 404 without <setbin>
+        private readonly object _uidLock = new object();
+        private string _uidClient;
+        private string _uid;
+
+        /// <summary>The answer of a settings-session CGI; null for another path.</summary>
+        private string RecorderSessionText(HttpListenerRequest request, ref int status)
+        {
+            string path = request.Url.AbsolutePath;
+            if (path != "/cgi-bin/uid" && path != "/cgi-bin/releaseuid" && path != "/cgi-bin/setbin")
+            {
+                return null;
+            }
+            lock (_uidLock)
+            {
+                if (path == "/cgi-bin/uid")
+                {
+                    string client = request.QueryString["client"] ?? "";
+                    if (_uid != null && _uidClient != client)
+                    {
+                        status = 409;
+                        return "";
+                    }
+                    _uidClient = client;
+                    _uid = _uid ?? Guid.NewGuid().ToString("N");
+                    return "uid=" + _uid + "\n";
+                }
+                if (_uid == null || request.QueryString["uid"] != _uid)
+                {
+                    status = 409;
+                    return "";
+                }
+                if (path == "/cgi-bin/releaseuid")
+                {
+                    _uid = null;
+                    return "";
+                }
+                XmlNode setbin = _device.SelectSingleNode("setbin");
+                if (setbin == null)
+                {
+                    status = 404;
+                    return "";
+                }
+                return string.Join("\n", setbin.InnerText.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0)) + "\n";
             }
         }
     }
