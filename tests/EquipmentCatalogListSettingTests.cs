@@ -42,6 +42,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
                 secure.SetAttribute("connection", "1");
                 secure.SetAttribute("licenses", "2");
                 secure.SetAttribute("settedLicenses", "1");
+                secure.SetAttribute("cipherKey", "K3Y");
                 device.AppendChild(secure);
                 ((XmlElement)device.SelectSingleNode("camera")).SetAttribute("enc", "1");
             });
@@ -95,7 +96,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
                 Dictionary<EquipmentSettingDataModel, ResultType> results = new Dictionary<EquipmentSettingDataModel, ResultType>();
                 EquipmentCatalogListSetting setting = new EquipmentCatalogListSetting();
 
-                Run(worker => setting.GetEquipmentCatalogListSetting(worker, devices, false, EquipmentCatalogSetting.EditType.AddType, false,
+                Run(worker => setting.GetEquipmentCatalogListSetting(worker, devices, false, EquipmentCatalogSetting.EditType.AddType, true,
                     (device, result) => results.Add(device, result)));
 
                 Assert.Equal(ResultType.Ok, results[devices[0]]);
@@ -105,6 +106,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
                 EquipmentModel nx = setting.EqSettingInfoList[0].RecorderInfo;
                 Assert.Equal("NX400", nx.CatalogName);
                 Assert.Equal(1, nx.CameraList[1].Cipher);
+                Assert.Equal("K3Y", nx.CameraList[2].CipherKey);
+                Assert.True(setting.RecorderPropertieDic.ContainsKey("00-80-45-11-22-33"));
                 Assert.Equal(1, nx.CameraList[2].GetTarget);
                 Assert.Equal(2, setting.EqSettingInfoList[0].SecureInfoData.TotalLicenses);
                 Assert.Equal("NX4000001", devices[0].SerialNo);

@@ -15,12 +15,13 @@
 //   <node ip="..."/>                                    server nodes
 //   <evServer serial="..."/> <viServer version="..." serial="..."/>   server SDK answers
 //   <unsupported path="/cgi-bin/..."/>                  a CGI the device does not have (404)
+//   <setbin>lines</setbin>                              a recorder's settings file (see the settings session)
 //   <secure connection="1" licenses="2" settedLicenses="1" cipherKey="..."/>   a recorder's secure
 //                                                       information; a camera's https="0|1" and enc="0|1"
 //                                                       give its HTTPS and encryption states
 // </device>
 // Every request needs the user and password (Basic or Digest as auth says); wrong ones get 401. The
-// cipher CGI is also let in by the UID of a logon session alone (_uids).
+// cipher CGI is also let in by the UID of the settings session alone.
 // The port answers HTTP and HTTPS (TLS with StandInCertificate): a relay hands each connection, TLS
 // taken off, to the HTTP server behind it.
 using System;
@@ -49,9 +50,6 @@ namespace DeviceStandIn
         private readonly Dictionary<XmlElement, DeviceServer> _cameras = new Dictionary<XmlElement, DeviceServer>();
         private readonly TcpListener _relay;
         private readonly int _httpPort;
-
-        /// <summary>The UIDs of the open logon sessions: the logon CGI adds them, the release CGI removes them.</summary>
-        private readonly HashSet<string> _uids = new HashSet<string>();
 
         private DeviceServer(XmlElement device, int port)
         {
@@ -217,7 +215,7 @@ namespace DeviceStandIn
             }
             else
             {
-                text = AnswerText(context.Request.Url.AbsolutePath, context.Request.QueryString, ref status);
+                text = RecorderSessionText(context.Request, ref status) ?? AnswerText(context.Request.Url.AbsolutePath, context.Request.QueryString, ref status);
             }
             byte[] body = Encoding.UTF8.GetBytes(text);
             response.StatusCode = status;
@@ -347,11 +345,12 @@ namespace DeviceStandIn
             return text.ToString();
         }
 
+        /// <summary>True for the UID that the settings session holds.</summary>
         private bool KnownUid(string uid)
         {
-            lock (_uids)
+            lock (_uidLock)
             {
-                return uid != null && _uids.Contains(uid);
+                return uid != null && uid == _uid;
             }
         }
 
@@ -421,6 +420,59 @@ namespace DeviceStandIn
             using (MD5 md5 = MD5.Create())
             {
                 return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(text)).Select(b => b.ToString("x2")));
+            }
+        }
+
+        // The recorder's settings session (RecorderBinFileComponent). One client at a time holds the
+        // recorder's UID:
+        //   /cgi-bin/uid?client=NAME     200 "uid=..." (the same UID again for the client that holds it);
+        //                                409 while another client holds it
+        //   /cgi-bin/releaseuid?uid=UID  200, and the UID is free; 409 when UID is not the one held
+        //   /cgi-bin/setbin?uid=UID      200 with the settings file: the lines of the description's
+        //                                <setbin> element; 409 without the UID held; 404 without <setbin>
+        private readonly object _uidLock = new object();
+        private string _uidClient;
+        private string _uid;
+
+        /// <summary>The answer of a settings-session CGI; null for another path.</summary>
+        private string RecorderSessionText(HttpListenerRequest request, ref int status)
+        {
+            string path = request.Url.AbsolutePath;
+            if (path != "/cgi-bin/uid" && path != "/cgi-bin/releaseuid" && path != "/cgi-bin/setbin")
+            {
+                return null;
+            }
+            lock (_uidLock)
+            {
+                if (path == "/cgi-bin/uid")
+                {
+                    string client = request.QueryString["client"] ?? "";
+                    if (_uid != null && _uidClient != client)
+                    {
+                        status = 409;
+                        return "";
+                    }
+                    _uidClient = client;
+                    _uid = _uid ?? Guid.NewGuid().ToString("N");
+                    return "uid=" + _uid + "\n";
+                }
+                if (_uid == null || request.QueryString["uid"] != _uid)
+                {
+                    status = 409;
+                    return "";
+                }
+                if (path == "/cgi-bin/releaseuid")
+                {
+                    _uid = null;
+                    return "";
+                }
+                XmlNode setbin = _device.SelectSingleNode("setbin");
+                if (setbin == null)
+                {
+                    status = 404;
+                    return "";
+                }
+                return string.Join("\n", setbin.InnerText.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0)) + "\n";
             }
         }
     }
