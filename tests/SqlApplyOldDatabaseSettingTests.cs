@@ -26,7 +26,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
             return Backup;
         }
 
-        private static void Exec(string db, string sql)
+        internal static void Exec(string db, string sql)
         {
             using (SQLiteConnection connection = new SQLiteConnection(DBConnection.MakeConnectionString(db)))
             using (SQLiteCommand command = new SQLiteCommand(sql, connection))
@@ -36,7 +36,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
             }
         }
 
-        private static string Query(string db, string sql)
+        internal static string Query(string db, string sql)
         {
             using (SQLiteConnection connection = new SQLiteConnection(DBConnection.MakeConnectionString(db)))
             using (SQLiteCommand command = new SQLiteCommand(sql, connection))

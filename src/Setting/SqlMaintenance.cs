@@ -274,7 +274,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         }
 
         /// <summary>Makes the database destination a copy of the database source.</summary>
-        private static void CopyDatabase(string source, string destination)
+        internal static void CopyDatabase(string source, string destination)
         {
             using (SQLiteConnection from = new SQLiteConnection(DBConnection.MakeConnectionString(source) + "FailIfMissing=True;"))
             {

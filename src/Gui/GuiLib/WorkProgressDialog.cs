@@ -41,19 +41,28 @@ namespace Lorvolin.Bus.Asx.Gui.GuiLib
             _worker.WorkerSupportsCancellation = true;
             _worker.DoWork += (s, e) =>
             {
-                DoWorkEventHandler handler = DoWork;
-                if (handler != null)
+                try
                 {
-                    handler(s, e);
+                    DoWorkEventHandler handler = DoWork;
+                    if (handler != null)
+                    {
+                        handler(s, e);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Error = ex;
+                }
+                finally
+                {
+                    Cancelled = Error == null && e.Cancel;
+                    // Closes on the dialog's own thread. The worker's completion event would go to the
+                    // synchronization context of the first thread that showed a form, which under Mono
+                    // need not be this dialog's thread, and the dialog would stay open.
+                    BeginInvoke(new Action(Close));
                 }
             };
             _worker.ProgressChanged += (s, e) => _progressBar.Value = Math.Max(0, Math.Min(100, e.ProgressPercentage));
-            _worker.RunWorkerCompleted += (s, e) =>
-            {
-                Error = e.Error;
-                Cancelled = e.Cancelled;
-                Close();
-            };
             Shown += (s, e) => _worker.RunWorkerAsync();
         }
 
