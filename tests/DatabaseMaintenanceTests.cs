@@ -130,6 +130,19 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
         }
 
         [Fact]
+        public void LoadDBData_of_a_file_that_is_no_backup_ends_with_1_and_changes_nothing()
+        {
+            Exec(Live, "INSERT INTO T_MEQUIPMENT (EQUIPMENT_ID) VALUES (1)");
+            File.WriteAllText(BackupFile, "no backup");
+
+            new DatabaseMaintenance().LoadDBData(BackupFile);
+            WaitForLoad();
+
+            Assert.Equal(1, RemoteStatus.Instance.Result);
+            Assert.Equal("1", Query(Live, "SELECT COUNT(*) FROM T_MEQUIPMENT"));
+        }
+
+        [Fact]
         public void SyncDBData_restores_the_backup_but_keeps_the_local_log()
         {
             Exec(Live, "INSERT INTO T_MEQUIPMENT (EQUIPMENT_ID, EQUIPMENT_NAME) VALUES (1, 'before');" +
