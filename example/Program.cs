@@ -7,6 +7,7 @@ using DeviceStandIn;
 using Lorvolin.Bus.Asx.Logic.DataModel.OperationDataModel;
 using Lorvolin.Bus.Asx.Logic.Equipments;
 using Lorvolin.Bus.Asx.Logic.Setting;
+using Lorvolin.Bus.Asx.Logic.SMRemoteObject;
 
 namespace Lorvolin.Bus.Asx.Example
 {
@@ -96,9 +97,28 @@ namespace Lorvolin.Bus.Asx.Example
             }
         }
 
+        /// <summary>The two stages of a backup as a settings tool runs them without a dialog; progress comes through RemoteStatus.</summary>
         private static int BackUp(string backupFile)
         {
-            return 0;
+            using (DatabaseMaintenance maintenance = new DatabaseMaintenance())
+            {
+                maintenance.SaveDBRegistryData(backupFile);
+                while (RemoteStatus.Instance.Percent < 50)
+                {
+                    Thread.Sleep(50);
+                }
+                Console.WriteLine("Settings saved into the database: {0}", RemoteStatus.Instance.Result);
+
+                maintenance.SetSaveFilePath(backupFile);
+                maintenance.SaveDBDataLocal();
+                while (maintenance.Progress < 100)
+                {
+                    Thread.Sleep(50);
+                }
+                maintenance.FinishProcess(maintenance.Result);
+                Console.WriteLine("Backup to {0}: result {1}", Path.GetFullPath(backupFile), maintenance.Result);
+                return maintenance.Result;
+            }
         }
     }
 }
