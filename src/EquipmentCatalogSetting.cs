@@ -550,12 +550,15 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                                     pos = verDef.Length;
                                                     break;
                                                 }
+                                                if (pos == verDef.Length - 1)
+                                                {
+                                                    break;
+                                                }
                                             }
                                         }
 
                                         // pos equals verDef.Length when a part was smaller than its
-                                        // reference before any part was greater, or when no part
-                                        // differed.
+                                        // reference before any part was greater.
                                         if (pos >= verDef.Length)
                                         {
                                             //バージョン不正：前方一致でバージョンが合わない場合
@@ -1584,6 +1587,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                                 if (val < verDef[pos])
                                                 {
                                                     pos = verDef.Length;
+                                                    break;
+                                                }
+                                                if (pos == verDef.Length - 1)
+                                                {
                                                     break;
                                                 }
                                             }

@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Xml;
 using DeviceStandIn;
@@ -106,11 +104,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
             {
                 Assert.Equal(ResultType.AuthenticationErr, Read(EquipmentHardwareType.RECORDER, recorder.Port, "wrong").Result);
             }
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int closedPort = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Assert.Equal(ResultType.NG, Read(EquipmentHardwareType.CAMERA, closedPort, "camera-pass").Result);
+            Assert.Equal(ResultType.NG, Read(EquipmentHardwareType.CAMERA, DeviceServer.FreePort(), "camera-pass").Result);
         }
 
         [Fact]

@@ -251,7 +251,7 @@ namespace DeviceStandIn
                     }
                     else
                     {
-                        text.Append(string.Join("\n", capability.InnerText.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0)));
+                        text.Append(Lines(capability));
                     }
                     break;
                 case "/cgi-bin/hdrinfo":
@@ -382,6 +382,12 @@ namespace DeviceStandIn
             text.Append(key).Append('=').Append(value).Append('\n');
         }
 
+        /// <summary>The element's text without indentation and blank lines.</summary>
+        private static string Lines(XmlNode element)
+        {
+            return string.Join("\n", element.InnerText.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0));
+        }
+
         private static string Attribute(XmlElement element, string name, string defaultValue)
         {
             return element.HasAttribute(name) ? element.GetAttribute(name) : defaultValue;
@@ -472,7 +478,7 @@ namespace DeviceStandIn
                     status = 404;
                     return "";
                 }
-                return string.Join("\n", setbin.InnerText.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0)) + "\n";
+                return Lines(setbin) + "\n";
             }
         }
     }

@@ -33,7 +33,7 @@ namespace Lorvolin.Bus.Asx.Logic.Equipments
         protected abstract object Create(CatalogInfoCallCgiResult result, IDictionary<string, string> values);
 
         /// <summary>The result of an HTTP status: 401 is AuthenticationErr when credentials were rejected, else AccessDeniedError.</summary>
-        public static CatalogInfoCallCgiResult ToResult(HttpStatusCode statusCode, bool authenticationErr)
+        private static CatalogInfoCallCgiResult ToResult(HttpStatusCode statusCode, bool authenticationErr)
         {
             switch (statusCode)
             {
