@@ -550,15 +550,12 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                                     pos = verDef.Length;
                                                     break;
                                                 }
-                                                if (pos == verDef.Length - 1)
-                                                {
-                                                    break;
-                                                }
                                             }
                                         }
 
                                         // pos equals verDef.Length when a part was smaller than its
-                                        // reference before any part was greater.
+                                        // reference before any part was greater, or when no part
+                                        // differed.
                                         if (pos >= verDef.Length)
                                         {
                                             //バージョン不正：前方一致でバージョンが合わない場合
@@ -1587,10 +1584,6 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                                 if (val < verDef[pos])
                                                 {
                                                     pos = verDef.Length;
-                                                    break;
-                                                }
-                                                if (pos == verDef.Length - 1)
-                                                {
                                                     break;
                                                 }
                                             }
