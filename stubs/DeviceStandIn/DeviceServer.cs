@@ -315,7 +315,7 @@ namespace DeviceStandIn
                         Line(text, attribute.Name, attribute.Value);
                     }
                     break;
-                // issue 8: a recorder's secure information and cipher key, for the UID of a logon
+                // a recorder's secure information and cipher key, for the UID of a logon
                 case "/cgi-bin/secureinfo":
                 case "/cgi-bin/cipher":
                     XmlElement secure = (XmlElement)_device.SelectSingleNode("secure");
