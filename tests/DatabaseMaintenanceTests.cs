@@ -74,7 +74,6 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
                 dialog.DoWork += (sender, e) => cancel();
                 start(dialog);
                 dialog.ShowDialog();
-                Assert.True(dialog.Cancelled);
             }
         }
 
@@ -132,8 +131,9 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
         [Fact]
         public void LoadDBData_of_a_file_that_is_no_backup_ends_with_1_and_changes_nothing()
         {
+            // a database file itself, without the parts that a backup joins to it
+            File.Copy(Live, BackupFile, true);
             Exec(Live, "INSERT INTO T_MEQUIPMENT (EQUIPMENT_ID) VALUES (1)");
-            File.WriteAllText(BackupFile, "no backup");
 
             new DatabaseMaintenance().LoadDBData(BackupFile);
             WaitForLoad();
@@ -186,7 +186,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
         [Fact]
         public void SaveTLDBData_and_LoadTLDBData_carry_the_timeline_database()
         {
-            string timeLine = DBConnection.GetDatabasePath("TimeLine");
+            string timeLine = DBConnection.DatabaseFolder + "\\astldb.db";
             Exec(timeLine, "INSERT INTO T_MVERSION VALUES ('300', '171')");
             DatabaseMaintenance maintenance = new DatabaseMaintenance();
             maintenance.SaveTLDBData(BackupFile);

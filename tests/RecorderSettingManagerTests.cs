@@ -5,9 +5,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
 {
     public class RecorderSettingManagerTests
     {
+        // the firmware version rule runs in DatabaseMaintenanceTests (LoadDBDataForUpdate)
         [Theory]
-        [InlineData("AB-NX400", "2.10", "CD-S1536", true)]
-        [InlineData("AB-NX400", "1.90", "CD-S1536", false)]
         [InlineData("AB-NX100", "9.00", "CD-S1536", false)]
         [InlineData("AB-RX700", "1.00", "CD-S1536", true)]
         public void IsSupportModel_follows_the_support_table(string recorder, string version, string camera, bool expected)

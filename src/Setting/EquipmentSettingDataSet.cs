@@ -25,16 +25,6 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 : base("T_MEQUIPMENT", "EQUIPMENT_ID", builder => new T_MEQUIPMENTRow(builder))
             {
             }
-
-            public T_MEQUIPMENTRow NewT_MEQUIPMENTRow()
-            {
-                return (T_MEQUIPMENTRow)NewRow();
-            }
-
-            public void AddT_MEQUIPMENTRow(T_MEQUIPMENTRow row)
-            {
-                Rows.Add(row);
-            }
         }
 
         public class T_MCAMERADataTable : TypedDataTable<T_MCAMERARow>

@@ -25,7 +25,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         /// <summary>Result when a file is of a newer database version than DBVersion.</summary>
         public const int VersionNewer = 6;
 
-        /// <summary>The table as data/asdb.sql makes it.</summary>
+        /// <summary>The table as SqlApplyOldDatabaseSetting makes it (sqlCreateRegistryTable).</summary>
         private const string RegistryTableDdl =
             "CREATE TABLE T_TREGISTRY_SETTING (LANGUAGE nvarchar(100), DATE_FORMAT int, HOUR_FORMAT int, COLOR_TYPE int, AUDIO_LIVE_PLAY int, " +
             "OPE_MONITOR_MAX int, LIVE_MONITOR_MAX int, HD300_REFRESH_RATE int, OPE_START_MONITOR int, IMAGE_DISPLAY_METHOD int, OUTER_INTERFACE int, " +

@@ -15,7 +15,7 @@ namespace Lorvolin.Bus.Asx.FW.DBConnectionLib
 
         /// <summary>
         /// The connection string of a named database, as a SecureString: "Master" is asdb.db,
-        /// "User" asuserdb.db, "TimeLine" astldb.db, "Temp" the working copy of asdb.db in TEMP.
+        /// "User" asuserdb.db, "Temp" the working copy of asdb.db in TEMP.
         /// </summary>
         public static SecureString GetConnectionString(string name)
         {
@@ -30,8 +30,6 @@ namespace Lorvolin.Bus.Asx.FW.DBConnectionLib
                     return DatabaseFolder + "\\asdb.db";
                 case "User":
                     return DatabaseFolder + "\\asuserdb.db";
-                case "TimeLine":
-                    return DatabaseFolder + "\\astldb.db";
                 case "Temp":
                     string temp = Environment.GetEnvironmentVariable("TEMP");
                     return (string.IsNullOrEmpty(temp) ? ConstantManager.GetBackupPath() : temp) + "\\asdb_temp.db";

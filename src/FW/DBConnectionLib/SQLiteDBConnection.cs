@@ -18,12 +18,6 @@ namespace Lorvolin.Bus.Asx.FW.DBConnectionLib
         private SQLiteConnection _connection;
         private SQLiteTransaction _transaction;
 
-        /// <summary>The open connection, for work that needs it directly.</summary>
-        public SQLiteConnection Connection
-        {
-            get { return _connection; }
-        }
-
         /// <summary>Opens the SQLite file and begins a transaction; Commit ends it.</summary>
         public void SqlConnectionForTemp(string dbFilePath)
         {
@@ -102,12 +96,6 @@ namespace Lorvolin.Bus.Asx.FW.DBConnectionLib
         public void Commit()
         {
             _transaction.Commit();
-            _transaction = _connection.BeginTransaction();
-        }
-
-        public void Rollback()
-        {
-            _transaction.Rollback();
             _transaction = _connection.BeginTransaction();
         }
 

@@ -55,7 +55,6 @@ namespace Lorvolin.Bus.Asx.Gui.GuiLib
                 }
                 finally
                 {
-                    Cancelled = Error == null && e.Cancel;
                     // Closes on the dialog's own thread. The worker's completion event would go to the
                     // synchronization context of the first thread that showed a form, which under Mono
                     // need not be this dialog's thread, and the dialog would stay open.
@@ -74,9 +73,6 @@ namespace Lorvolin.Bus.Asx.Gui.GuiLib
 
         /// <summary>The exception the work ended with, if any.</summary>
         public Exception Error { get; private set; }
-
-        /// <summary>True when the work ended on a cancel.</summary>
-        public bool Cancelled { get; private set; }
 
         public void ReportProgress(int percentProgress)
         {
