@@ -70,13 +70,11 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         public RetValue UpdateEquipmentInfo(ref EquipmentModel equipment)
         {
             EquipmentModel model = equipment;
-            bool found = false;
             RetValue result = ExecEquipmentTrans("UpdateEquipmentInfo", (connection, dataSet, equipmentAdapter, cameraAdapter) =>
             {
-                found = equipmentAdapter.FillByEQUIPMENT_ID(dataSet.T_MEQUIPMENT, model.EquipmentId) > 0;
-                if (!found)
+                if (equipmentAdapter.FillByEQUIPMENT_ID(dataSet.T_MEQUIPMENT, model.EquipmentId) == 0)
                 {
-                    return;
+                    throw new ArgumentException("Equipment " + model.EquipmentId + " is not registered");
                 }
                 this.SetMEquipmentRowValues(dataSet.T_MEQUIPMENT[0], model);
                 cameraAdapter.FillByEQUIPMENT_ID(dataSet.T_MCAMERA, model.EquipmentId);
@@ -102,7 +100,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 cameraAdapter.Update(dataSet.T_MCAMERA);
             });
             equipment = model;
-            return found ? result : RetValue.BadCommonF;
+            return result;
         }
 
         /// <summary>Deletes the equipment's row and the rows of its cameras.</summary>
