@@ -219,27 +219,20 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         }
 
         /// <summary>
-        /// The version check: 0 when the version of the file (MAX(DB_VERSION) of its highest
-        /// EXE_DISTINCTION, dots left out) is not above DBVersion.
+        /// The version check: 0 when the version of the file (as SqlApplyOldDatabaseSetting reads
+        /// it: MAX(DB_VERSION) of its highest EXE_DISTINCTION, dots left out) is not above DBVersion.
         /// </summary>
         private int CheckVersion(string path, out string version)
         {
             version = null;
-            SQLiteDBConnection file = new SQLiteDBConnection();
             try
             {
-                file.SqlConnectionForTemp(path);
-                version = Convert.ToString(DBCommon.Read(file, new SQLiteCommand(
-                    "SELECT MAX(DB_VERSION) FROM T_MVERSION WHERE EXE_DISTINCTION = (SELECT MAX(EXE_DISTINCTION) FROM T_MVERSION)"), reader => reader[0])[0]);
+                version = new SqlApplyOldDatabaseSetting().GetDatabaseVersion(path);
             }
             catch (SQLiteException ex)
             {
                 APLog.Print(APLog.TRACE, APLog.LogLevel.Error, "SqlMaintenance.CheckVersion() " + path + ": " + ex.Message);
                 return VersionUnreadable;
-            }
-            finally
-            {
-                file.Disconnect();
             }
             int number;
             if (!int.TryParse(version.Replace(".", ""), NumberStyles.None, CultureInfo.InvariantCulture, out number))
