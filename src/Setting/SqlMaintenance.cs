@@ -192,7 +192,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         public void DropRegistryTableExecTrans(SQLiteDBConnection connection)
         {
             Result = 1;
-            connection.ExecCommand(new SQLiteCommand("DROP TABLE IF EXISTS T_TREGISTRY_SETTING"), 0, 1000);
+            new SqlApplyOldDatabaseSetting().DropRegistryTable(connection);
             Result = 0;
         }
 
