@@ -25,7 +25,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         /// <summary>Result when a file is of a newer database version than DBVersion.</summary>
         public const int VersionNewer = 6;
 
-        /// <summary>The table as data/asdb.sql makes it.</summary>
+        /// <summary>The table as SqlApplyOldDatabaseSetting makes it (sqlCreateRegistryTable).</summary>
         private const string RegistryTableDdl =
             "CREATE TABLE T_TREGISTRY_SETTING (LANGUAGE nvarchar(100), DATE_FORMAT int, HOUR_FORMAT int, COLOR_TYPE int, AUDIO_LIVE_PLAY int, " +
             "OPE_MONITOR_MAX int, LIVE_MONITOR_MAX int, HD300_REFRESH_RATE int, OPE_START_MONITOR int, IMAGE_DISPLAY_METHOD int, OUTER_INTERFACE int, " +
@@ -192,7 +192,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         public void DropRegistryTableExecTrans(SQLiteDBConnection connection)
         {
             Result = 1;
-            connection.ExecCommand(new SQLiteCommand("DROP TABLE IF EXISTS T_TREGISTRY_SETTING"), 0, 1000);
+            new SqlApplyOldDatabaseSetting().DropRegistryTable(connection);
             Result = 0;
         }
 
@@ -219,27 +219,20 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         }
 
         /// <summary>
-        /// The version check: 0 when the version of the file (MAX(DB_VERSION) of its highest
-        /// EXE_DISTINCTION, dots left out) is not above DBVersion.
+        /// The version check: 0 when the version of the file (as SqlApplyOldDatabaseSetting reads
+        /// it: MAX(DB_VERSION) of its highest EXE_DISTINCTION, dots left out) is not above DBVersion.
         /// </summary>
         private int CheckVersion(string path, out string version)
         {
             version = null;
-            SQLiteDBConnection file = new SQLiteDBConnection();
             try
             {
-                file.SqlConnectionForTemp(path);
-                version = Convert.ToString(DBCommon.Read(file, new SQLiteCommand(
-                    "SELECT MAX(DB_VERSION) FROM T_MVERSION WHERE EXE_DISTINCTION = (SELECT MAX(EXE_DISTINCTION) FROM T_MVERSION)"), reader => reader[0])[0]);
+                version = new SqlApplyOldDatabaseSetting().GetDatabaseVersion(path);
             }
             catch (SQLiteException ex)
             {
                 APLog.Print(APLog.TRACE, APLog.LogLevel.Error, "SqlMaintenance.CheckVersion() " + path + ": " + ex.Message);
                 return VersionUnreadable;
-            }
-            finally
-            {
-                file.Disconnect();
             }
             int number;
             if (!int.TryParse(version.Replace(".", ""), NumberStyles.None, CultureInfo.InvariantCulture, out number))
