@@ -1,4 +1,5 @@
 using System.Data;
+using Lorvolin.Bus.Asx.FW.DBConnectionLib;
 
 namespace Lorvolin.Bus.Asx.Logic.Setting
 {
@@ -23,6 +24,16 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             public T_MOFFLINE_EQUIPMENTDataTable()
                 : base("T_MOFFLINE_EQUIPMENT", "EQUIPMENT_ID", builder => new T_MOFFLINE_EQUIPMENTRow(builder))
             {
+            }
+
+            public T_MOFFLINE_EQUIPMENTRow NewT_MOFFLINE_EQUIPMENTRow()
+            {
+                return (T_MOFFLINE_EQUIPMENTRow)NewRow();
+            }
+
+            public void AddT_MOFFLINE_EQUIPMENTRow(T_MOFFLINE_EQUIPMENTRow row)
+            {
+                Rows.Add(row);
             }
         }
 
@@ -67,5 +78,23 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
     }
 }
 
-// Imported by EquipmentSetting.3.cs; no job reads or writes the offline tables, so it holds no adapter.
-namespace Lorvolin.Bus.Asx.Logic.Setting.OffLineEquipmentSettingDataSetTableAdapters { }
+namespace Lorvolin.Bus.Asx.Logic.Setting.OffLineEquipmentSettingDataSetTableAdapters
+{
+    /// <summary>Reads and writes T_MOFFLINE_EQUIPMENT.</summary>
+    public class T_MOFFLINE_EQUIPMENTTableAdapter : SQLiteTableAdapter<OffLineEquipmentSettingDataSet.T_MOFFLINE_EQUIPMENTDataTable>
+    {
+        public T_MOFFLINE_EQUIPMENTTableAdapter(SQLiteDBConnection connection)
+            : base(connection)
+        {
+        }
+    }
+
+    /// <summary>Reads and writes T_MOFFLINE_CAMERA.</summary>
+    public class T_MOFFLINE_CAMERATableAdapter : SQLiteTableAdapter<OffLineEquipmentSettingDataSet.T_MOFFLINE_CAMERADataTable>
+    {
+        public T_MOFFLINE_CAMERATableAdapter(SQLiteDBConnection connection)
+            : base(connection)
+        {
+        }
+    }
+}

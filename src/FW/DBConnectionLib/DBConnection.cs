@@ -15,7 +15,7 @@ namespace Lorvolin.Bus.Asx.FW.DBConnectionLib
 
         /// <summary>
         /// The connection string of a named database, as a SecureString: "Master" is asdb.db,
-        /// "User" asuserdb.db.
+        /// "User" asuserdb.db, "Temp" the working copy of asdb.db in TEMP.
         /// </summary>
         public static SecureString GetConnectionString(string name)
         {
@@ -30,6 +30,9 @@ namespace Lorvolin.Bus.Asx.FW.DBConnectionLib
                     return DatabaseFolder + "\\asdb.db";
                 case "User":
                     return DatabaseFolder + "\\asuserdb.db";
+                case "Temp":
+                    string temp = Environment.GetEnvironmentVariable("TEMP");
+                    return (string.IsNullOrEmpty(temp) ? ConstantManager.GetBackupPath() : temp) + "\\asdb_temp.db";
                 default:
                     throw new ArgumentException("No database named " + name, "name");
             }
