@@ -150,7 +150,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
                 cameraAsRecorder.EquipmentType = EquipmentHardwareType.Recorder;
                 cameraAsRecorder.OffLineFlag = true;
                 cameraAsRecorder.RecorderInfo = new EquipmentModel { EquipmentId = 7 };
-                List<EquipmentSettingDataModel> devices = new List<EquipmentSettingDataModel> { Recorder(recorder.Port), cameraAsRecorder };
+                EquipmentSettingDataModel unreachable = Camera(DeviceServer.FreePort());
+                List<EquipmentSettingDataModel> devices = new List<EquipmentSettingDataModel> { Recorder(recorder.Port), cameraAsRecorder, unreachable };
 
                 object checkedList = Run(worker => new EquipmentCatalogListSetting().CheckDeviceConnection(worker, devices));
 
@@ -163,6 +164,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
                 Assert.False(cameraAsRecorder.OffLineFlag);
                 Assert.Equal(0, cameraAsRecorder.RecorderInfo.EquipmentId);
                 Assert.Equal("X12650001", cameraAsRecorder.SerialNo);
+                Assert.Equal(DeviceStatus.FatalError, unreachable.DeviceStatus);
             }
         }
 

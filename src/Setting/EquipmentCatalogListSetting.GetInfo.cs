@@ -10,7 +10,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         /// <summary>
         /// Asks a device of the connection check what it is: first as a recorder, then, when it
         /// answered as another kind, as a camera. type becomes the kind that answered; the status
-        /// is that of the last probe.
+        /// is that of the last probe, and a failing one is recorded on the device, as the later
+        /// steps of the check record theirs.
         /// </summary>
         private DeviceStatus GetInfo(ThreadParameterCheckDeviceConnectionInformation info, ref GetInfoData getInfoData, ref EquipmentHardwareType type)
         {
@@ -23,14 +24,17 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 type = EquipmentSettingType.VendorRecoder;
                 return status;
             }
-            if (getInfoData == null || getInfoData.Result != CatalogInfoCallCgiResult.EquipmentTypeError)
+            if (getInfoData != null && getInfoData.Result == CatalogInfoCallCgiResult.EquipmentTypeError)
             {
-                return status;
+                status = CheckNetworkCamera(httpConnection, info._httpRetryCount, info._httpRetryWaitTime, dataModel, ref getInfoData);
             }
-            status = CheckNetworkCamera(httpConnection, info._httpRetryCount, info._httpRetryWaitTime, dataModel, ref getInfoData);
             if (status == DeviceStatus.Success)
             {
                 type = EquipmentSettingType.Camera;
+            }
+            else
+            {
+                dataModel.DeviceStatus = status;
             }
             return status;
         }
