@@ -17,7 +17,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
     /// </summary>
     public static class ConvAsmToSetbin
     {
-        public const string FileName = "SetbinModel.xml";
+        private const string FileName = "SetbinModel.xml";
 
         private static readonly object _lock = new object();
         private static List<XmlElement> _rows;
@@ -39,7 +39,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             ConstantManager.DestinationType destination, int recResolution, string optionStr,
             out int capVer, out int modelCd, out string dispModelStr, out int typeCd)
         {
-            XmlElement row = Rows("camera").FirstOrDefault(r => r.GetAttribute("name") == convertedName && r.GetAttribute("option") == (optionStr ?? ""));
+            XmlElement row = Rows("camera").FirstOrDefault(r => r.GetAttribute("name") == convertedName && r.GetAttribute("option") == optionStr);
             capVer = Number(row, "capVer");
             modelCd = Number(row, "code");
             typeCd = Number(row, "method");

@@ -8,7 +8,6 @@ using Lorvolin.Bus.AdminConsole.AcDocument;
 using Lorvolin.Bus.AdminConsole.AcFileIO;
 using Lorvolin.Bus.Asx.FW.APLogLib;
 using Lorvolin.Bus.Asx.FW.CgiLib;
-using Lorvolin.Bus.Asx.FW.Common;
 using Lorvolin.Bus.Asx.FW.DateLib;
 using Lorvolin.Bus.Asx.Logic.DataModel.SettingDataModel;
 using Lorvolin.Bus.Asx.Logic.DataModel.SettingDataModel.ScheduleInformaiton;
@@ -51,8 +50,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         }
 
         /// <summary>
-        /// Downloads the recorder's settings file with the UID of a successful logon into TEMP (the
-        /// backup folder when TEMP is not set) and returns its path; obtained is false, and the path
+        /// Downloads the recorder's settings file with the UID of a successful logon into the
+        /// temporary folder and returns its path; obtained is false, and the path
         /// null, when there is no UID or the file could not be had. The FTP port is only logged: the
         /// file comes over the HTTP connection.
         /// </summary>
@@ -71,9 +70,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             {
                 return null;
             }
-            string folder = Environment.GetEnvironmentVariable("TEMP");
-            string path = Path.Combine(string.IsNullOrEmpty(folder) ? ConstantManager.GetBackupPath() : folder,
-                string.Format(SetBinFileName, ipAddress.Replace(':', '-'), conn.Port));
+            string path = Path.Combine(Path.GetTempPath(), string.Format(SetBinFileName, ipAddress.Replace(':', '-'), conn.Port));
             try
             {
                 File.WriteAllText(path, text, new UTF8Encoding(false));

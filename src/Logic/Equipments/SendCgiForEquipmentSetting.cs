@@ -4,25 +4,22 @@ using Lorvolin.Bus.Asx.FW.Common;
 
 namespace Lorvolin.Bus.Asx.Logic.Equipments
 {
-    /// <summary>Sends the setting CGIs of a recorder that work on a logon session (UID).</summary>
+    /// <summary>
+    /// Sends the setting CGIs of a recorder that work on a logon session (UID): the session UID
+    /// alone authorizes them, so no credentials are sent.
+    /// </summary>
     public class SendCgiForEquipmentSetting
     {
-        private readonly string _userName;
-        private readonly string _password;
-
-        /// <summary>A sender without credentials: the session UID alone authorizes its CGIs.</summary>
         public SendCgiForEquipmentSetting()
         {
         }
 
         /// <summary>
-        /// A sender with the recorder's credentials. binaryPassword is the password of the settings
-        /// file exchange, which the CGIs sent here do not need.
+        /// A sender for the recorder's user. The CGIs sent here need neither the credentials nor
+        /// binaryPassword, the password of the settings file exchange.
         /// </summary>
         public SendCgiForEquipmentSetting(string userName, string password, string binaryPassword)
         {
-            _userName = userName;
-            _password = password;
         }
 
         /// <summary>Ends the logon session of the UID on the recorder.</summary>
@@ -39,7 +36,7 @@ namespace Lorvolin.Bus.Asx.Logic.Equipments
             bool useProxy, string recorderUid, bool ssl, HttpConnection.AuthenticationType authentication)
         {
             HttpConnection connection = new HttpConnection(ipAddress, secHttpsPort, proxyHostName, proxyPort, useProxy,
-                _userName, SecureStringConverter.Encode(_password), ssl, authentication);
+                null, SecureStringConverter.Encode(null), ssl, authentication);
             return (CipherInfoData)CgiSender.Instance.CallCgi(connection, "Recorder_SetCipher_Cgi", CgiSender.GetRandomValue, UidArgument(recorderUid));
         }
 

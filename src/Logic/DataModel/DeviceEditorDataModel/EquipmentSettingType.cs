@@ -16,7 +16,7 @@ namespace Lorvolin.Bus.Asx.Logic.DataModel.DeviceEditorDataModel
 
         private readonly EquipmentHardwareType _value;
 
-        public EquipmentSettingType(EquipmentHardwareType value)
+        private EquipmentSettingType(EquipmentHardwareType value)
         {
             _value = value;
         }
