@@ -65,16 +65,12 @@ namespace Lorvolin.Bus.Asx.Logic.DataModel.DeviceEditorDataModel
             SetTerminals(equipment, catalog.TerminalItemsOver64, "Camera65_128");
         }
 
-        /// <summary>Terminal n (index n - 1) into the property Terminal{n}{suffix}, as far as the model has terminals.</summary>
+        /// <summary>Terminal n (index n - 1) into the property Terminal{n}{suffix}.</summary>
         private static void SetTerminals(EquipmentModel equipment, long?[] cameraBits, string suffix)
         {
-            for (int i = 0; cameraBits != null && i < cameraBits.Length; i++)
+            for (int i = 0; i < cameraBits.Length; i++)
             {
-                System.Reflection.PropertyInfo property = typeof(EquipmentModel).GetProperty("Terminal" + (i + 1) + suffix);
-                if (property != null)
-                {
-                    property.SetValue(equipment, cameraBits[i]);
-                }
+                typeof(EquipmentModel).GetProperty("Terminal" + (i + 1) + suffix).SetValue(equipment, cameraBits[i]);
             }
         }
 
