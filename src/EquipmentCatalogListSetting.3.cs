@@ -84,8 +84,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 }
 
                 CapabilityInfoItem ret = CapabilityCgiSender.Send(httpConnection);
-                // An AUTH result counts as OK. If the result is not AUTH and CheckCamera accepts
-                // the data, status keeps its initial NG.
+                // An AUTH result (the capability was read) counts as OK. Without capability data
+                // CheckCamera refuses, and the status becomes NotCamera.
                 if (ret.Result == CapabilityCgiResult.AUTH)
                 {
                     status = DeviceStatus.OK;

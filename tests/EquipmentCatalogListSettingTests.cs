@@ -144,6 +144,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
         {
             using (DeviceServer recorder = ServeSecureRecorder())
             using (DeviceServer camera = EquipmentCatalogSettingTests.Serve("camera.xml"))
+            using (DeviceServer encoder = EquipmentCatalogSettingTests.Serve("encoder.xml"))
             {
                 // the camera is registered offline as a recorder: it takes the kind it reports
                 EquipmentSettingDataModel cameraAsRecorder = Camera(camera.Port);
@@ -151,7 +152,11 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
                 cameraAsRecorder.OffLineFlag = true;
                 cameraAsRecorder.RecorderInfo = new EquipmentModel { EquipmentId = 7 };
                 EquipmentSettingDataModel unreachable = Camera(DeviceServer.FreePort());
-                List<EquipmentSettingDataModel> devices = new List<EquipmentSettingDataModel> { Recorder(recorder.Port), cameraAsRecorder, unreachable };
+                EquipmentSettingDataModel encoderModel = Camera(encoder.Port);
+                encoderModel.EquipmentType = EquipmentHardwareType.Encoder;
+                encoderModel.Password = "encoder-pass";
+                encoderModel.Authentication = HttpConnection.AuthenticationType.Digest;
+                List<EquipmentSettingDataModel> devices = new List<EquipmentSettingDataModel> { Recorder(recorder.Port), cameraAsRecorder, unreachable, encoderModel };
 
                 object checkedList = Run(worker => new EquipmentCatalogListSetting().CheckDeviceConnection(worker, devices));
 
@@ -165,6 +170,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
                 Assert.Equal(0, cameraAsRecorder.RecorderInfo.EquipmentId);
                 Assert.Equal("X12650001", cameraAsRecorder.SerialNo);
                 Assert.Equal(DeviceStatus.FatalError, unreachable.DeviceStatus);
+                Assert.Equal(DeviceStatus.Success, encoderModel.DeviceStatus);
+                Assert.Equal("GXE5000001", encoderModel.SerialNo);
             }
         }
 

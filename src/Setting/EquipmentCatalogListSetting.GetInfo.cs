@@ -9,7 +9,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
     {
         /// <summary>
         /// Asks a device of the connection check what it is: first as a recorder, then, when it
-        /// answered as another kind, as a camera. type becomes the kind that answered; the status
+        /// answered as another kind, as a camera (or encoder). type becomes the kind that answered; the status
         /// is that of the last probe, and a failing one is recorded on the device, as the later
         /// steps of the check record theirs.
         /// </summary>
@@ -30,7 +30,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             }
             if (status == DeviceStatus.Success)
             {
-                type = EquipmentSettingType.Camera;
+                type = getInfoData.Kind == EquipmentHardwareType.Encoder.ToString() ? EquipmentSettingType.Encoder : EquipmentSettingType.Camera;
             }
             else
             {

@@ -8,14 +8,16 @@ namespace Lorvolin.Bus.Asx.Logic.Equipments
     {
         /// <summary>
         /// Asks the device what it is; never null. A device that reports another kind than the
-        /// one asked for gives EquipmentTypeError.
+        /// one asked for gives EquipmentTypeError; asked for a camera, an encoder (a camera server
+        /// that answers as a camera does) is taken too, and Kind tells which it is.
         /// </summary>
         public static GetInfoData SendGetInfoCgi(HttpConnection connection, EquipmentHardwareType type)
         {
             GetInfoData getInfo = (GetInfoData)CgiSender.Instance.CallCgi(connection, "GetInfo_Cgi", CgiSender.GetRandomValue);
             EquipmentHardwareType reported;
             if (getInfo.Result == CatalogInfoCallCgiResult.Ok &&
-                !(Enum.TryParse(getInfo.Kind, true, out reported) && reported == type))
+                !(Enum.TryParse(getInfo.Kind, true, out reported) &&
+                  (reported == type || (type == EquipmentHardwareType.Camera && reported == EquipmentHardwareType.Encoder))))
             {
                 getInfo.Result = CatalogInfoCallCgiResult.EquipmentTypeError;
             }

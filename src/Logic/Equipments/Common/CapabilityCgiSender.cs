@@ -22,8 +22,6 @@ namespace Lorvolin.Bus.Asx.Logic.Equipments.Common
             {
                 case HttpStatusCode.OK:
                     return new CapabilityInfoItem(CapabilityCgiResult.Ok, cgi);
-                case HttpStatusCode.Unauthorized:
-                    return new CapabilityInfoItem(CapabilityCgiResult.AUTH, null);
                 default:
                     return new CapabilityInfoItem(CapabilityCgiResult.NG, null);
             }
