@@ -10,7 +10,7 @@ namespace Lorvolin.Bus.Asx.Setup
     /// <summary>
     /// The part an installer plays: makes the default databases from the SQL texts in the Data
     /// folder, puts them into the live folder and the backup folder, and installs the default
-    /// settings store. Run: mono AsxSetup.exe (it replaces what is there).
+    /// settings store with its install language. Run: mono AsxSetup.exe (it replaces what is there).
     /// </summary>
     public static class Installer
     {
@@ -41,6 +41,12 @@ namespace Lorvolin.Bus.Asx.Setup
             RegistryKey sqlServer = RegistryFolder.Instance.GetKey("SQLServer");
             sqlServer.SetStringValue("SQLPath", DBConnection.GetDatabasePath("Master"));
             sqlServer.Save();
+
+            // the language installed, which the library reads as the install language
+            using (Microsoft.Win32.RegistryKey install = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Lorvolin\ASM300"))
+            {
+                install.SetValue("LanguageDefault", RegistryFolder.Instance.GetKey("ASM300_Setting").GetStringValue("LanguageDefault"));
+            }
         }
 
         /// <summary>Makes a database file from a SQL text of one statement a line.</summary>

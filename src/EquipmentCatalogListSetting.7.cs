@@ -613,6 +613,13 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             if (getInfoData == null)
                 throw new ArgumentNullException("getInfoData");
 
+            if (!(this.CheckResult(getInfoData.Result, ref result)))
+            {
+                APLog.Print("EquipmentCatalogSetting", APLog.LogLevel.TRACE,
+                            string.Format("workProgressDialog_DoWork ★GetInfo取得失敗の為終了. Result:{0}", getInfoData.Result));
+                return null;
+            }
+
             //共有メモリ対応
             //	共有メモリ制御対象でない場合は、共有メモリ使用有無チェックを行わずに成功とする。
             if (!IsConcurrentAccessLicenseServer(getInfoData.Item.CatalogName, getInfoData.Item.Version)) //[Rev3.20] //[Rev3.10 E-6a]
@@ -628,15 +635,6 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             if (_isProgressCanceled)
             {
                 result = EquipmentCatalogSetting.ResultType.Cancel;
-                return null;
-            }
-
-            // This runs after the target check, so a failed GetInfo on a non-target server is
-            // still reported as CalVaUnsupport.
-            if (!(this.CheckResult(getInfoData.Result, ref result)))
-            {
-                APLog.Print("EquipmentCatalogSetting", APLog.LogLevel.TRACE,
-                            string.Format("workProgressDialog_DoWork ★GetInfo取得失敗の為終了. Result:{0}", getInfoData.Result));
                 return null;
             }
 

@@ -45,6 +45,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
                 secure.SetAttribute("cipherKey", "K3Y");
                 device.AppendChild(secure);
                 ((XmlElement)device.SelectSingleNode("camera")).SetAttribute("enc", "1");
+                ((XmlElement)device.SelectSingleNode("camera")).SetAttribute("ssl", "1");
             });
         }
 
@@ -106,6 +107,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
                 EquipmentModel nx = setting.EqSettingInfoList[0].RecorderInfo;
                 Assert.Equal("NX400", nx.CatalogName);
                 Assert.Equal(1, nx.CameraList[1].Cipher);
+                Assert.Equal(1, nx.CameraList[1].Ssl);
+                Assert.Equal(0, nx.CameraList[2].Ssl);
                 Assert.Equal("K3Y", nx.CameraList[2].CipherKey);
                 Assert.True(setting.RecorderPropertieDic.ContainsKey("00-80-45-11-22-33"));
                 Assert.Equal(1, nx.CameraList[2].GetTarget);
@@ -227,6 +230,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
                 Assert.Equal(2, secure.Item.TotalLicenses);
                 Assert.Equal(recorder.Port, secure.Item.SecHttpsPort);
                 Assert.Equal(new List<int> { 1, 0 }, secure.Item.EncStatusList);
+                // a UID that the recorder's settings session did not give out reads nothing
+                Assert.Null(GetSecureInfoCgiSender.GetSecureInfo(Connection(Recorder(recorder.Port)), "not-given-out"));
 
                 EquipmentSettingDataModel forSetup = Recorder(recorder.Port);
                 forSetup.ModelName = null;
@@ -237,19 +242,45 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
             }
         }
 
-        [Fact]
-        public void GetCalServerInfo_reports_the_refusal_of_the_licence_server()
+        /// <summary>Runs GetCalServerInfo on the server at port; its result and answer.</summary>
+        private static ResultType ReadCalServer(int port, string password, out GetInfoData answer)
         {
-            using (DeviceServer server = ServeSecureRecorder())
+            CalServerSettingModel cal = new CalServerSettingModel { IpAddress = "127.0.0.1", PortNo = port, UserName = "admin", Password = password };
+            GetInfoData read = null;
+            ResultType result = ResultType.NG;
+            Run(worker => new EquipmentCatalogListSetting().GetCalServerInfo(worker, cal, (getInfo, r) => { read = getInfo; result = r; }));
+            answer = read;
+            return result;
+        }
+
+        [Fact]
+        public void GetCalServerInfo_reports_the_refusal_of_the_licence_server_and_a_failed_read()
+        {
+            // an NX200 2.00 is a licence server, an NX400 2.00 is not
+            using (DeviceServer nx200 = EquipmentCatalogSettingTests.Serve("recorder.xml", device =>
             {
-                CalServerSettingModel cal = new CalServerSettingModel { IpAddress = "127.0.0.1", PortNo = server.Port, UserName = "admin", Password = "recorder-pass" };
-                GetInfoData answer = null;
-                ResultType result = ResultType.NG;
-
-                Run(worker => new EquipmentCatalogListSetting().GetCalServerInfo(worker, cal, (getInfo, r) => { answer = getInfo; result = r; }));
-
-                Assert.Equal(ResultType.Ok, result);
+                device.SetAttribute("catalog", "NX200");
+                device.SetAttribute("model", "WV-NX200");
+                device.SetAttribute("version", "2.00");
+                device.SetAttribute("auth", "Digest");
+            }))
+            using (DeviceServer noLicenceServer = EquipmentCatalogSettingTests.Serve("recorder.xml", device =>
+            {
+                device.SetAttribute("version", "2.00");
+                device.SetAttribute("auth", "Digest");
+            }))
+            {
+                GetInfoData answer;
+                Assert.Equal(ResultType.Ok, ReadCalServer(nx200.Port, "recorder-pass", out answer));
                 Assert.Equal(CatalogInfoCallCgiResult.CalVaLicense, answer.Result);
+
+                Assert.Equal(ResultType.AuthenticationErr, ReadCalServer(nx200.Port, "wrong", out answer));
+                Assert.Null(answer);
+                Assert.Equal(ResultType.NG, ReadCalServer(DeviceServer.FreePort(), "recorder-pass", out answer));
+                Assert.Null(answer);
+
+                Assert.Equal(ResultType.Ok, ReadCalServer(noLicenceServer.Port, "recorder-pass", out answer));
+                Assert.Equal(CatalogInfoCallCgiResult.CalVaUnsupport, answer.Result);
             }
         }
 

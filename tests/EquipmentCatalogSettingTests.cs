@@ -172,21 +172,22 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
             AssertReadsInstallLanguage(() => new EquipmentCatalogSetting().getInstallLanguage());
         }
 
-        /// <summary>read gives the install language of the machine's registry, "" when none is set.</summary>
+        /// <summary>read gives the language that the setup installs, "" when the machine's registry has none.</summary>
         internal static void AssertReadsInstallLanguage(Func<string> read)
         {
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Lorvolin\ASM300"))
+            Lorvolin.Bus.Asx.Setup.Installer.Install();
+            Assert.Equal("en", read());
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Lorvolin\ASM300", true))
             {
-                key.SetValue("LanguageDefault", "en-US");
+                key.DeleteValue("LanguageDefault");
                 try
                 {
-                    Assert.Equal("en-US", read());
+                    Assert.Equal("", read());
                 }
                 finally
                 {
-                    key.DeleteValue("LanguageDefault");
+                    Lorvolin.Bus.Asx.Setup.Installer.Install();
                 }
-                Assert.Equal("", read());
             }
         }
     }

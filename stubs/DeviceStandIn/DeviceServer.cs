@@ -319,7 +319,7 @@ namespace DeviceStandIn
                 case "/cgi-bin/secureinfo":
                 case "/cgi-bin/cipher":
                     XmlElement secure = (XmlElement)_device.SelectSingleNode("secure");
-                    if (secure == null || string.IsNullOrEmpty(query["uid"]))
+                    if (secure == null || !KnownUid(query["uid"]))
                     {
                         status = secure == null ? 404 : 403;
                     }
@@ -372,7 +372,7 @@ namespace DeviceStandIn
                 Line(text, key + "port", port);
                 Line(text, key + "user", element.GetAttribute("user"));
                 Line(text, key + "password", element.GetAttribute("password"));
-                Line(text, key + "ssl", "0");
+                Line(text, key + "ssl", Attribute(element, "ssl", "0"));
                 Line(text, key + "auth", Attribute(element, "auth", "Basic") == "Digest" ? "1" : "0");
             }
         }
