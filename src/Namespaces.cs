@@ -55,3 +55,4 @@ namespace Lorvolin.Bus.Asx.FW.Permit { }
 namespace Lorvolin.Bus.Asx.Logic.Availability { }
 namespace Lorvolin.Bus.Asx.Logic.Setting.Master { }
 namespace Lorvolin.Bus.Asx.Logic.Setting.Failover { }
+namespace Lorvolin.Bus.Asx.Logic.Setting.OffLineEquipmentSettingDataSetTableAdapters { }

@@ -322,7 +322,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
 
             // Connection作成(Master)
-            SQLiteConnection conn = new SQLiteConnection(SecureStringConverter.Decode(DBConnection.GetConnectionString("Master")));
+            // FailIfMissing: the attached backup must exist too
+            SQLiteConnection conn = new SQLiteConnection(SecureStringConverter.Decode(DBConnection.GetConnectionString("Master")) + "FailIfMissing=True;");
 
             SQLiteDataReader reader = null;
 

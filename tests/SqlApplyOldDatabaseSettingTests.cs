@@ -143,6 +143,23 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
         }
 
         [Fact]
+        public void A_missing_backup_fails_and_leaves_no_file()
+        {
+            Installer.Install();
+            string missing = Path.Combine(Folder, "missing.db");
+            string temp = Path.Combine(Folder, "temp.db");
+            File.Delete(missing);
+            File.Delete(temp);
+            SqlApplyOldDatabaseSetting setting = new SqlApplyOldDatabaseSetting { BackupFilePath = missing, DatabaseFilePath = temp };
+
+            Assert.Throws<SQLiteException>(() => setting.CreateTempDatabase());
+            Assert.False(File.Exists(temp));
+            Assert.Throws<SQLiteException>(() => setting.GetDatabaseVersion(missing));
+            Assert.Throws<SQLiteException>(() => Import(missing));
+            Assert.False(File.Exists(missing));
+        }
+
+        [Fact]
         public void DropRegistryTable_drops_the_registry_table()
         {
             Installer.Install();

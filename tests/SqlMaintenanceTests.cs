@@ -26,7 +26,9 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
                 if (backupVersion != null)
                 {
                     new SQLiteCommand("CREATE TABLE T_MVERSION (EXE_DISTINCTION nvarchar(10), DB_VERSION nvarchar(10))", connection).ExecuteNonQuery();
-                    new SQLiteCommand("INSERT INTO T_MVERSION VALUES ('300', '" + backupVersion + "')", connection).ExecuteNonQuery();
+                    SQLiteCommand insert = new SQLiteCommand("INSERT INTO T_MVERSION VALUES ('300', @version)", connection);
+                    insert.Parameters.AddWithValue("@version", backupVersion);
+                    insert.ExecuteNonQuery();
                 }
             }
             SqlMaintenance sql = new SqlMaintenance { FilePath = backup, DBVersion = "170" };

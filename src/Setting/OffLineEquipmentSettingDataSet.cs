@@ -1,5 +1,4 @@
 using System.Data;
-using Lorvolin.Bus.Asx.FW.DBConnectionLib;
 
 namespace Lorvolin.Bus.Asx.Logic.Setting
 {
@@ -24,16 +23,6 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             public T_MOFFLINE_EQUIPMENTDataTable()
                 : base("T_MOFFLINE_EQUIPMENT", "EQUIPMENT_ID", builder => new T_MOFFLINE_EQUIPMENTRow(builder))
             {
-            }
-
-            public T_MOFFLINE_EQUIPMENTRow NewT_MOFFLINE_EQUIPMENTRow()
-            {
-                return (T_MOFFLINE_EQUIPMENTRow)NewRow();
-            }
-
-            public void AddT_MOFFLINE_EQUIPMENTRow(T_MOFFLINE_EQUIPMENTRow row)
-            {
-                Rows.Add(row);
             }
         }
 
@@ -74,27 +63,6 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 : base(builder)
             {
             }
-        }
-    }
-}
-
-namespace Lorvolin.Bus.Asx.Logic.Setting.OffLineEquipmentSettingDataSetTableAdapters
-{
-    /// <summary>Reads and writes T_MOFFLINE_EQUIPMENT.</summary>
-    public class T_MOFFLINE_EQUIPMENTTableAdapter : SQLiteTableAdapter<OffLineEquipmentSettingDataSet.T_MOFFLINE_EQUIPMENTDataTable>
-    {
-        public T_MOFFLINE_EQUIPMENTTableAdapter(SQLiteDBConnection connection)
-            : base(connection)
-        {
-        }
-    }
-
-    /// <summary>Reads and writes T_MOFFLINE_CAMERA.</summary>
-    public class T_MOFFLINE_CAMERATableAdapter : SQLiteTableAdapter<OffLineEquipmentSettingDataSet.T_MOFFLINE_CAMERADataTable>
-    {
-        public T_MOFFLINE_CAMERATableAdapter(SQLiteDBConnection connection)
-            : base(connection)
-        {
         }
     }
 }

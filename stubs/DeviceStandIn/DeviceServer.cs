@@ -7,7 +7,7 @@
 //   failoverMode="0">
 //   <capability>key=value lines</capability>            the capability CGI's answer
 //   <camera .../>                                       a channel; the same attributes as <device>
-//                                                       (kind Camera), plus name, ip and port; port="0"
+//                                                       (kind Camera), plus name, ip, port and ssl; port="0"
 //                                                       serves it as a device of its own on a free port
 //   <mic catalog="..." model="..." .../>                a network microphone channel
 //   <summer on="yyyy-MM-ddTHH:mm:ss" off="..."/>        summer time periods (10 at most)

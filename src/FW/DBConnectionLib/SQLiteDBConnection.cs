@@ -18,10 +18,10 @@ namespace Lorvolin.Bus.Asx.FW.DBConnectionLib
         private SQLiteConnection _connection;
         private SQLiteTransaction _transaction;
 
-        /// <summary>Opens the SQLite file and begins a transaction; Commit ends it.</summary>
+        /// <summary>Opens the SQLite file, which must exist, and begins a transaction; Commit ends it.</summary>
         public void SqlConnectionForTemp(string dbFilePath)
         {
-            Open(DBConnection.MakeConnectionString(dbFilePath));
+            Open(DBConnection.MakeConnectionString(dbFilePath) + "FailIfMissing=True;");
         }
 
         /// <summary>Opens asdb.db (or asuserdb.db) and begins a transaction.</summary>
