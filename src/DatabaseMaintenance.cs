@@ -534,7 +534,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 {
                     // Services are stopped in this order before the database file is replaced.
                     // Each one returns on failure, leaving Result set to 2, and the finally block
-                    // then skips the restart.
+                    // then starts again those already stopped.
                     this.Result = StopWindowsService(AUTO_DELETE_SERVICE_NAME);
                     if (this.Result != 0)
                     {
@@ -745,30 +745,27 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 }
                 finally
                 {
-                    // 2 means a stop failed, so the services are left as they are. Any other
-                    // value, including an early return, restarts them in the reverse order: ASDB
-                    // first, timeline last.
-                    if (this.Result != 2)
+                    // Every value, including an early return and a failed stop (2), restarts
+                    // them in the reverse order: ASDB first, timeline last. A service that is
+                    // still running counts as started.
+                    ret = StartWindowsService(ASDB_REMOTE_SERVICE_NAME);
+                    if (ret == 0)
                     {
-                        ret = StartWindowsService(ASDB_REMOTE_SERVICE_NAME);
+                        ret = StartWindowsService(AUTO_DELETE_SERVICE_NAME);
                         if (ret == 0)
                         {
-                            ret = StartWindowsService(AUTO_DELETE_SERVICE_NAME);
-                            if (ret == 0)
+                            ret = StartWindowsService(ALARM_RECEIVER_SERVICE_NAME);
+                            if (ret == 0 && ConstantManager.Lineup != ConstantManager.LineupValue.ASM290)
                             {
-                                ret = StartWindowsService(ALARM_RECEIVER_SERVICE_NAME);
-                                if (ret == 0 && ConstantManager.Lineup != ConstantManager.LineupValue.ASM290)
-                                {
-                                    ret = StartWindowsService(TIMELINE_SERVER_SERVICE_NAME);
-                                }
+                                ret = StartWindowsService(TIMELINE_SERVER_SERVICE_NAME);
                             }
                         }
-                        // A start failure (3) overrides the operation result, so the caller sees
-                        // the service problem.
-                        if (ret != 0)
-                        {
-                            this.Result = ret;
-                        }
+                    }
+                    // A start failure (3) overrides the operation result, so the caller sees
+                    // the service problem.
+                    if (ret != 0)
+                    {
+                        this.Result = ret;
                     }
 
                     bool ret_Finally_regist = false;
@@ -1286,25 +1283,22 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             finally
             {
                 // The services stopped above start again, the timeline service last.
-                if (this.Result != 2)
+                ret = StartWindowsService(ASDB_REMOTE_SERVICE_NAME);
+                if (ret == 0)
                 {
-                    ret = StartWindowsService(ASDB_REMOTE_SERVICE_NAME);
+                    ret = StartWindowsService(AUTO_DELETE_SERVICE_NAME);
                     if (ret == 0)
                     {
-                        ret = StartWindowsService(AUTO_DELETE_SERVICE_NAME);
-                        if (ret == 0)
+                        ret = StartWindowsService(ALARM_RECEIVER_SERVICE_NAME);
+                        if (ret == 0 && ConstantManager.Lineup != ConstantManager.LineupValue.ASM290)
                         {
-                            ret = StartWindowsService(ALARM_RECEIVER_SERVICE_NAME);
-                            if (ret == 0 && ConstantManager.Lineup != ConstantManager.LineupValue.ASM290)
-                            {
-                                ret = StartWindowsService(TIMELINE_SERVER_SERVICE_NAME);
-                            }
+                            ret = StartWindowsService(TIMELINE_SERVER_SERVICE_NAME);
                         }
                     }
-                    if (ret != 0)
-                    {
-                        this.Result = ret;
-                    }
+                }
+                if (ret != 0)
+                {
+                    this.Result = ret;
                 }
             }
         }
@@ -3165,27 +3159,23 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             }
             finally
             {
-                // The same restart rule as the other flows: skipped only when a stop failed with
-                // 2.
-                if (this.Result != 2)
+                // The same restart rule as the other flows, also when a stop failed with 2.
+                ret = StartWindowsService(ASDB_REMOTE_SERVICE_NAME);
+                if (ret == 0)
                 {
-                    ret = StartWindowsService(ASDB_REMOTE_SERVICE_NAME);
+                    ret = StartWindowsService(AUTO_DELETE_SERVICE_NAME);
                     if (ret == 0)
                     {
-                        ret = StartWindowsService(AUTO_DELETE_SERVICE_NAME);
-                        if (ret == 0)
+                        ret = StartWindowsService(ALARM_RECEIVER_SERVICE_NAME);
+                        if (ret == 0 && ConstantManager.Lineup != ConstantManager.LineupValue.ASM290)
                         {
-                            ret = StartWindowsService(ALARM_RECEIVER_SERVICE_NAME);
-                            if (ret == 0 && ConstantManager.Lineup != ConstantManager.LineupValue.ASM290)
-                            {
-                                ret = StartWindowsService(TIMELINE_SERVER_SERVICE_NAME);
-                            }
+                            ret = StartWindowsService(TIMELINE_SERVER_SERVICE_NAME);
                         }
                     }
-                    if (ret != 0)
-                    {
-                        this.Result = ret;
-                    }
+                }
+                if (ret != 0)
+                {
+                    this.Result = ret;
                 }
                 //DBが壊れた場合にコピー時にファイル競合エラーになるのを防ぐ為にワンクッション追加
                 if (writerStream != null)
@@ -3385,25 +3375,22 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             }
             finally
             {
-                if (this.Result != 2)
+                ret = StartWindowsService(ASDB_REMOTE_SERVICE_NAME);
+                if (ret == 0)
                 {
-                    ret = StartWindowsService(ASDB_REMOTE_SERVICE_NAME);
+                    ret = StartWindowsService(AUTO_DELETE_SERVICE_NAME);
                     if (ret == 0)
                     {
-                        ret = StartWindowsService(AUTO_DELETE_SERVICE_NAME);
+                        ret = StartWindowsService(ALARM_RECEIVER_SERVICE_NAME);
                         if (ret == 0)
                         {
-                            ret = StartWindowsService(ALARM_RECEIVER_SERVICE_NAME);
-                            if (ret == 0)
-                            {
-                                ret = StartWindowsService(TIMELINE_SERVER_SERVICE_NAME);
-                            }
+                            ret = StartWindowsService(TIMELINE_SERVER_SERVICE_NAME);
                         }
                     }
-                    if (ret != 0)
-                    {
-                        this.Result = ret;
-                    }
+                }
+                if (ret != 0)
+                {
+                    this.Result = ret;
                 }
                 if (writerStream != null)
                 {
@@ -3595,25 +3582,22 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             finally
             {
                 // As in InitDBDataForLite, the services start again, the timeline service last.
-                if (this.Result != 2)
+                ret = StartWindowsService(ASDB_REMOTE_SERVICE_NAME);
+                if (ret == 0)
                 {
-                    ret = StartWindowsService(ASDB_REMOTE_SERVICE_NAME);
+                    ret = StartWindowsService(AUTO_DELETE_SERVICE_NAME);
                     if (ret == 0)
                     {
-                        ret = StartWindowsService(AUTO_DELETE_SERVICE_NAME);
-                        if (ret == 0)
+                        ret = StartWindowsService(ALARM_RECEIVER_SERVICE_NAME);
+                        if (ret == 0 && ConstantManager.Lineup != ConstantManager.LineupValue.ASM290)
                         {
-                            ret = StartWindowsService(ALARM_RECEIVER_SERVICE_NAME);
-                            if (ret == 0 && ConstantManager.Lineup != ConstantManager.LineupValue.ASM290)
-                            {
-                                ret = StartWindowsService(TIMELINE_SERVER_SERVICE_NAME);
-                            }
+                            ret = StartWindowsService(TIMELINE_SERVER_SERVICE_NAME);
                         }
                     }
-                    if (ret != 0)
-                    {
-                        this.Result = ret;
-                    }
+                }
+                if (ret != 0)
+                {
+                    this.Result = ret;
                 }
                 if (e != null)
                 {

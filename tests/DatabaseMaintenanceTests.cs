@@ -250,6 +250,34 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
             Assert.Equal("2:1,3:0", Query(Live, "SELECT group_concat(CAMERA_ID || ':' || GET_TARGET) FROM (SELECT * FROM T_MCAMERA ORDER BY CAMERA_ID)"));
         }
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void LoadDBDataForUpdate_and_InitDBDataForLite_start_again_the_services_stopped_before_a_stop_failed(bool lite)
+        {
+            Exec(Live, "UPDATE T_MVERSION SET DB_VERSION = '160'");
+            DatabaseMaintenance maintenance = new DatabaseMaintenance();
+            ServiceController.SetFailing("LorvolinAlarmReceiver", true);
+            try
+            {
+                if (lite)
+                {
+                    maintenance.InitDBDataForLite();
+                }
+                else
+                {
+                    maintenance.LoadDBDataForUpdate();
+                }
+            }
+            finally
+            {
+                ServiceController.SetFailing("LorvolinAlarmReceiver", false);
+            }
+
+            Assert.Equal(2, maintenance.Result);
+            Assert.Equal(ServiceControllerStatus.Running, new ServiceController("AutoDeleter").Status);
+        }
+
         [Fact]
         public void AsdbCheck_brings_back_the_defaults_when_the_users_differ()
         {
@@ -271,6 +299,24 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
             Assert.True(new DatabaseMaintenance().AsdbCheck());
 
             Assert.Equal("3|0", Query(User, "SELECT OPERATE_LEVEL FROM T_MUSER2") + "|" + Query(Live, "SELECT COUNT(*) FROM T_TLOG_INFO"));
+        }
+
+        [Fact]
+        public void AsdbCheck_fails_when_a_service_does_not_start_again()
+        {
+            Exec(Live, "INSERT INTO T_MUSER2 (USER_SEQ, USER_ID, ADMIN_FLG) VALUES (1, 'admin', 1)");
+            ServiceController timeLine = new ServiceController("ASM300 Time Line Service");
+            timeLine.Stop();
+            ServiceController.SetFailing(timeLine.ServiceName, true);
+            try
+            {
+                Assert.False(new DatabaseMaintenance().AsdbCheck());
+            }
+            finally
+            {
+                ServiceController.SetFailing(timeLine.ServiceName, false);
+                timeLine.Start();
+            }
         }
 
         [Fact]

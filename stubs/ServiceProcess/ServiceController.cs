@@ -1,7 +1,8 @@
 // Stand-in for System.ServiceProcess.ServiceController (the Windows service manager), which
 // throws NotImplementedException under Mono. It is not the framework's class: it keeps one
 // status per service name for the whole process. Every service starts as Running; Stop makes
-// it Stopped and Start makes it Running. Only the members the library calls are here.
+// it Stopped and Start makes it Running. Only the members the library calls are here, and
+// SetFailing, by which a test makes a service refuse Stop and Start.
 using System.Collections.Generic;
 using System.Threading;
 
@@ -18,6 +19,7 @@ namespace System.ServiceProcess
     {
         private static readonly object _lock = new object();
         private static readonly Dictionary<string, ServiceControllerStatus> _statuses = new Dictionary<string, ServiceControllerStatus>();
+        private static readonly HashSet<string> _failing = new HashSet<string>();
 
         public ServiceController(string name)
         {
@@ -65,6 +67,23 @@ namespace System.ServiceProcess
             }
         }
 
+        /// <summary>Makes Stop and Start of the service throw, as the service manager does when the
+        /// service does not answer (failing true), or work again (false).</summary>
+        public static void SetFailing(string name, bool failing)
+        {
+            lock (_lock)
+            {
+                if (failing)
+                {
+                    _failing.Add(name);
+                }
+                else
+                {
+                    _failing.Remove(name);
+                }
+            }
+        }
+
         public void Dispose()
         {
         }
@@ -73,6 +92,10 @@ namespace System.ServiceProcess
         {
             lock (_lock)
             {
+                if (_failing.Contains(ServiceName))
+                {
+                    throw new InvalidOperationException("The service " + ServiceName + " does not answer.");
+                }
                 _statuses[ServiceName] = status;
                 Monitor.PulseAll(_lock);
             }
