@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Data;
 using System.ComponentModel;
 using System.IO;
@@ -745,10 +746,11 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     string outSql = creSql.Substring(creSql.IndexOf('(') + 1);
                     outSql = outSql.Substring(0, outSql.LastIndexOf(')'));
 
-                    // Everything from the first table-level PRIMARY KEY or FOREIGN KEY clause
-                    // onward is cut, so only column definitions remain. An inline "PRIMARY KEY" on
-                    // a column would cut there too.
-                    int ptCnt = outSql.IndexOf("PRIMARY KEY");
+                    // Everything from the first table-level PRIMARY KEY (the one followed by its
+                    // column list) or FOREIGN KEY clause onward is cut, so only column definitions
+                    // remain. An inline "PRIMARY KEY" on a column stays in its definition.
+                    Match primaryKey = Regex.Match(outSql, @"PRIMARY KEY\s*\(");
+                    int ptCnt = primaryKey.Success ? primaryKey.Index : -1;
                     if (ptCnt >= 0)
                     {
                         outSql = outSql.Substring(0, ptCnt);
@@ -792,7 +794,12 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                         if (c1Cnt >= c2Cnt)
                         {
                             //列名だけ抽出
-                            sqlCnt = sqlCnt.Substring(0, sqlCnt.IndexOf(' '));
+                            // A typeless column has no blank after its name.
+                            int nameEnd = sqlCnt.IndexOfAny(new char[] { ' ', '\t' });
+                            if (nameEnd >= 0)
+                            {
+                                sqlCnt = sqlCnt.Substring(0, nameEnd);
+                            }
                             Id.Add(sqlCnt);
                         }
                     }

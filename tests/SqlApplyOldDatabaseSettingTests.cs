@@ -108,6 +108,17 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
             Assert.Equal("0|1|0", Query(Live, "SELECT ALARM_BUZZER_COUNT || '|' || TROUBLE_BUZZER_COUNT || '|' || AUTHENTICATION_FLG FROM T_MSYSTEM_SETTING"));
         }
 
+        [Fact]
+        public void ApplyOldDatabaseExecTrans_imports_all_columns_of_a_table_with_an_inline_primary_key()
+        {
+            SqlApplyOldDatabaseSetting setting = Import(MakeBackup(
+                "DROP TABLE T_MSEQUENCE_GRP; CREATE TABLE T_MSEQUENCE_GRP (SEQUENCE_SEQ int PRIMARY KEY, SEQUENCE_NAME nvarchar(60));" +
+                "INSERT INTO T_MSEQUENCE_GRP VALUES (1, 'round')"));
+
+            Assert.Equal(7, setting.Result);
+            Assert.Equal("round", Query(Live, "SELECT SEQUENCE_NAME FROM T_MSEQUENCE_GRP"));
+        }
+
         [Theory]
         [InlineData("WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 65) INSERT INTO T_MEQUIPMENT (EQUIPMENT_ID, EQUIPMENT_TYPE) SELECT i, 5 FROM n", 10)]
         [InlineData("UPDATE T_MVERSION SET DB_VERSION = '180'; INSERT INTO T_MEQUIPMENT (EQUIPMENT_ID) VALUES (1)", 8)]
