@@ -245,10 +245,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             if ((tableName.Equals("T_MCAMERA_ARRANGE") == true) && (isASM200convert == true))
                             {
                                 // Columns are matched to values by position after splitting on
-                                // commas. The trailing comma of dataString leaves an empty last
-                                // element, which the rebuild loop below skips.
+                                // the commas outside text values. The trailing comma of dataString
+                                // leaves an empty last element, which the rebuild loop below skips.
                                 string[] insertColumnArray = columnSpell.Split(',');
-                                string[] dataStringArray = dataString.Split(',');
+                                string[] dataStringArray = SplitValues(dataString);
 
                                 //座標X列の配列番号を取得する
                                 int xUpdIndex = Array.IndexOf(insertColumnArray, "CAMERA_X_COORDINATES");

@@ -208,6 +208,17 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         }
 
         /// <summary>
+        /// Splits a row of values at its commas. A comma inside a quoted text value, e.g. 'a,b',
+        /// does not separate: it is followed by an odd number of quotes, since the quotes within a
+        /// value are doubled.
+        /// </summary>
+        /// <param name="tableData">値行</param>
+        private static string[] SplitValues(string tableData)
+        {
+            return Regex.Split(tableData, ",(?=(?:[^']*'[^']*')*[^']*$)");
+        }
+
+        /// <summary>
         /// Boolを示すカラムのデータを数値に変換する
         /// </summary>
         /// <param name="tableName">テーブル名</param>
@@ -224,7 +235,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         {
             string[] separator = { "," };
             string[] columnArray = columnData.Split(separator, StringSplitOptions.None);
-            string[] valueArray = tableData.Split(separator, StringSplitOptions.None);
+            string[] valueArray = SplitValues(tableData);
 
             int valueIndex = Array.IndexOf(columnArray, columnName);
 
@@ -285,7 +296,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         {
             string[] separator = { "," };
             string[] columnArray = columnData.Split(separator, StringSplitOptions.None);
-            string[] valueArray = tableData.Split(separator, StringSplitOptions.None);
+            string[] valueArray = SplitValues(tableData);
 
             int valueIndex = Array.IndexOf(columnArray, columnName);
 
@@ -311,7 +322,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         {
             string[] separator = { "," };
             string[] columnArray = columnData.Split(separator, StringSplitOptions.None);
-            string[] valueArray = tableData.Split(separator, StringSplitOptions.None);
+            string[] valueArray = SplitValues(tableData);
 
             int valueIndex = Array.IndexOf(columnArray, columnName);
 
@@ -341,7 +352,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         {
             string[] separator = { "," };
             string[] columnArray = columnData.Split(separator, StringSplitOptions.None);
-            string[] valueArray = tableData.Split(separator, StringSplitOptions.None);
+            string[] valueArray = SplitValues(tableData);
 
             int valueIndex = Array.IndexOf(columnArray, columnName);
 
@@ -374,7 +385,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         {
             string[] separator = { "," };
             string[] columnArray = columnData.Split(separator, StringSplitOptions.None);
-            string[] valueArray = tableData.Split(separator, StringSplitOptions.None);
+            string[] valueArray = SplitValues(tableData);
 
             int valueIndex = Array.IndexOf(columnArray, columnName);
 

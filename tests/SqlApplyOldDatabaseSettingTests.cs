@@ -92,12 +92,13 @@ namespace Lorvolin.Bus.Asx.Logic.Setting.Tests
                 "ALTER TABLE T_MSYSTEM_SETTING DROP COLUMN ALARM_BUZZER_COUNT;" +
                 "ALTER TABLE T_MSYSTEM_SETTING DROP COLUMN TROUBLE_BUZZER_COUNT;" +
                 "UPDATE T_MSYSTEM_SETTING SET OPE_MONITOR_MAX = 9, ALARM_SOUND_OUT_FLG = 0;" +
-                "INSERT INTO T_MUSER (USER_SEQ, USER_ID, ADMIN_FLG, GROUP_PART_SEQ, SEQUENCE_PART_SEQ, MAP_PART_SEQ) VALUES (1, 'admin', 1, NULL, NULL, NULL), (2, 'op1', 0, 1, 1, 1), (3, 'op2', 0, 1, 1, 1);" +
+                "INSERT INTO T_MUSER (USER_SEQ, USER_ID, ADMIN_FLG, GROUP_PART_SEQ, SEQUENCE_PART_SEQ, MAP_PART_SEQ) VALUES (1, 'admin', 1, NULL, NULL, NULL), (2, 'op1', 0, 1, 1, 1), (3, 'op,2', 0, 1, 1, 1);" +
                 "INSERT INTO T_MCAMERA_ARRANGE (CAMERA_ARRANGE_SEQ, CAMERA_X_COORDINATES, CAMERA_Y_COORDINATES) VALUES (1, 100, 0);"));
 
             Assert.Equal(7, setting.Result);
             // each operator gets a part of its own: the default part 1 plus one more per further user
-            Assert.Equal("3|3|3", Query(Live, "SELECT GROUP_PART_SEQ || '|' || SEQUENCE_PART_SEQ || '|' || MAP_PART_SEQ FROM T_MUSER WHERE USER_ID = 'op2'"));
+            // (a comma in a user's ID moves no value)
+            Assert.Equal("3|3|3", Query(Live, "SELECT GROUP_PART_SEQ || '|' || SEQUENCE_PART_SEQ || '|' || MAP_PART_SEQ FROM T_MUSER WHERE USER_ID = 'op,2'"));
             Assert.Equal("3|3|3", Query(Live, "SELECT (SELECT COUNT(*) FROM T_MGROUP_PART) || '|' || (SELECT COUNT(*) FROM T_MSEQUENCE_PART) || '|' || (SELECT COUNT(*) FROM T_MMAP_PART)"));
             // the users of this PC are made from T_MUSER, with the MAC address of this machine
             Assert.Equal("3", Query(Live, "SELECT COUNT(*) FROM T_MUSER2"));
