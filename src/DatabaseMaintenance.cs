@@ -502,14 +502,14 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 }
             }
             // If the old temp copy could not be deleted, the copy is skipped. The version is then
-            // read from whatever temp.db already exists.
+            // read from the live file itself, not from the outdated copy.
             if (tmpFileDeleteOk)
             {
                 // asdb.dbを一時ファイルにコピー
                 File.Copy(this._sqlMaintenance.DataFilePath, tempAsdbPath);
             }
 
-            this._sqlMaintenance.BackupDBVersion = applyOldDatabase.GetDatabaseVersion(tempAsdbPath);
+            this._sqlMaintenance.BackupDBVersion = applyOldDatabase.GetDatabaseVersion(tmpFileDeleteOk ? tempAsdbPath : this._sqlMaintenance.DataFilePath);
 
             // プロダクトバージョンとデータベースバージョンが同じ場合はマイグレーション処理を行わない。
             if (!this._sqlMaintenance.BackupDBVersion.Equals(DB_VERSION))
@@ -517,7 +517,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 int ret = -9999;
 
                 // The previous temp backup must be removed, because File.Copy below does not
-                // overwrite. If deletion fails, the method gives up before stopping any service.
+                // overwrite. If deletion fails, the method gives up with 1 before stopping any
+                // service.
                 if (File.Exists(this._sqlMaintenance.FilePath))
                 {
                     try
@@ -526,6 +527,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     }
                     catch (Exception)
                     {
+                        this.Result = 1;
                         return;
                     }
                 }
