@@ -948,8 +948,16 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             catch (Exception ex)
             {
                 // On a copy or split failure, syncDBDt is left unchanged, and Result keeps its
-                // previous value.
+                // previous value. A stream still open is closed.
                 APLog.Print("ASDBUpdate", APLog.LogLevel.Error, "FileCopyErr:" + ex.ToString() + "ret:" + (1));
+                if (readerStream != null)
+                {
+                    readerStream.Dispose();
+                }
+                if (writerStream != null)
+                {
+                    writerStream.Dispose();
+                }
                 return;
             }
 
@@ -3179,6 +3187,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 {
                     this.Result = ret;
                 }
+                if (readerStream != null)
+                {
+                    readerStream.Dispose();
+                }
                 //DBが壊れた場合にコピー時にファイル競合エラーになるのを防ぐ為にワンクッション追加
                 if (writerStream != null)
                 {
@@ -3393,6 +3405,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 if (ret != 0)
                 {
                     this.Result = ret;
+                }
+                if (readerStream != null)
+                {
+                    readerStream.Dispose();
                 }
                 if (writerStream != null)
                 {
