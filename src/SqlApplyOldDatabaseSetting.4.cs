@@ -871,6 +871,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             tempQuery2.CommandTimeout = TIME_OUT_NUM;
 
                             sr2 = connection.ExecQuery(tempQuery2);
+                            sr2.Close();
                         }
 
                         _sql = "INSERT INTO " + sequence + " (" + column1 + ", " + column2 + ") VALUES (1, 1)";
@@ -881,6 +882,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             tempQuery3.CommandTimeout = TIME_OUT_NUM;
 
                             sr2 = connection.ExecQuery(tempQuery3);
+                            sr2.Close();
                         }
 
 
@@ -892,6 +894,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             tempQuery4.CommandTimeout = TIME_OUT_NUM;
 
                             sr2 = connection.ExecQuery(tempQuery4);
+                            sr2.Close();
                         }
 
                     }

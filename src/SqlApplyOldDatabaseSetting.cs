@@ -395,10 +395,16 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             ASMServerConnection.SqlConnectionForTemp(dbPath);
 
             // This opens a separate connection to dbPath and disconnects it once the version has
-            // been read.
-            string version = this.GetDBVersion(ASMServerConnection);
-
-            ASMServerConnection.Disconnect();
+            // been read, also when the read throws.
+            string version;
+            try
+            {
+                version = this.GetDBVersion(ASMServerConnection);
+            }
+            finally
+            {
+                ASMServerConnection.Disconnect();
+            }
 
             return version;
         }
@@ -431,6 +437,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
             // Mod E2.1 2014 -->
 
+            SQLiteDBConnection ASMServerConnection = null;
             try
             {
                 // ****************************
@@ -438,7 +445,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 // ****************************
 
                 // TEMP用SQLiteDBConnection作成
-                SQLiteDBConnection ASMServerConnection = new SQLiteDBConnection();
+                ASMServerConnection = new SQLiteDBConnection();
                 // TEMPデータベースに接続する
                 ASMServerConnection.SqlConnectionForTemp(this._backupFilePath);
 
@@ -743,6 +750,12 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             }
             finally
             {
+                // The backup connection is closed also when a step threw.
+                if (ASMServerConnection != null)
+                {
+                    ASMServerConnection.Disconnect();
+                }
+
                 // Dumpファイル削除
                 this.DumpFileDelete();
             }
