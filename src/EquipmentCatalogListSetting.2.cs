@@ -253,7 +253,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             for (i2 = 0; i2 < checkVersion.Length; ++i2)
                             {
                                 int versionNum;
-                                if (int.TryParse(versionParts[i2], out versionNum) && (versionNum > checkVersion[i2]))
+                                if (int.TryParse(versionParts[i2], out versionNum) && (versionNum > checkVersion[i2] || (i2 == checkVersion.Length - 1 && versionNum == checkVersion[i2])))
                                 {
                                     break;
                                 }

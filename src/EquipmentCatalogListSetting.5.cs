@@ -327,7 +327,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                                     int versionNumberElement;
                                                     if (Int32.TryParse(versionStrings[columnIndex], out versionNumberElement))
                                                     {
-                                                        if (versionNumberElement > minimumVersion[columnIndex])
+                                                        if (versionNumberElement > minimumVersion[columnIndex] || (columnIndex == minimumVersion.Length - 1 && versionNumberElement == minimumVersion[columnIndex]))
                                                         {
                                                             break;
                                                         }
@@ -338,9 +338,9 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                                         }
                                                     }
                                                 }
-                                                // Reaching the end means either a lower part was
-                                                // found or every part matched exactly; both cases
-                                                // end here as a bad version.
+                                                // Reaching the end means a lower part was found
+                                                // before a higher one, or the last part is no
+                                                // number; the minimum itself is accepted.
                                                 if (columnIndex >= minimumVersion.Length)
                                                 {
                                                     APLog.Print("EquipmentCatalogSetting", APLog.LogLevel.Trace, "workProgressDialog_DoWork ★VIサーバーのバージョン不正の為終了");

@@ -434,7 +434,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                             int v;
                                             if (int.TryParse(version_split[j], out v))
                                             {
-                                                if (v > base_ver[j])
+                                                if (v > base_ver[j] || (j == base_ver.Length - 1 && v == base_ver[j]))
                                                 {
                                                     break;
                                                 }
@@ -446,9 +446,9 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                             }
                                         }
 
-                                        // j only reaches the array length when no part was
-                                        // greater than its base before a lower one, that is when
-                                        // the version is not newer than the base.
+                                        // j only reaches the array length when a part was lower
+                                        // than its base before any was greater, or the last part
+                                        // is no number; the base itself is accepted.
                                         if (j >= base_ver.Length)
                                         {
                                             APLog.Print("EquipmentCatalogSetting", APLog.LogLevel.Trace, "workProgressDialog_DoWork ★VIサーバーのバージョン不正の為終了");

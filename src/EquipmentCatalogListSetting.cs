@@ -513,7 +513,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 int tempVerNum;
                                 if (int.TryParse(tempVerList[index], out tempVerNum))
                                 {
-                                    if (tempVerNum > minVer[index])
+                                    if (tempVerNum > minVer[index] || (index == minVer.Length - 1 && tempVerNum == minVer[index]))
                                     {
                                         break;
                                     }

@@ -541,7 +541,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                             int val = 0;
                                             if (int.TryParse(verNum[pos], out val))
                                             {
-                                                if (val > verDef[pos])
+                                                if (val > verDef[pos] || (pos == verDef.Length - 1 && val == verDef[pos]))
                                                 {
                                                     break;
                                                 }
@@ -554,8 +554,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                         }
 
                                         // pos equals verDef.Length when a part was smaller than its
-                                        // reference before any part was greater, or when no part
-                                        // differed.
+                                        // reference before any part was greater, or the last part
+                                        // is no number; the reference itself is accepted.
                                         if (pos >= verDef.Length)
                                         {
                                             //バージョン不正：前方一致でバージョンが合わない場合
@@ -1577,7 +1577,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                             int val = 0;
                                             if (int.TryParse(verNum[pos], out val))
                                             {
-                                                if (val > verDef[pos])
+                                                if (val > verDef[pos] || (pos == verDef.Length - 1 && val == verDef[pos]))
                                                 {
                                                     break;
                                                 }
