@@ -317,9 +317,9 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             break;
                         }
 
-                        // Any other model returns null here with result left as it was on entry,
-                        // so the caller does not get a specific code for this rejection.
+                        // Any other model returns null here as not supported.
                         getInfoData.Result = CatalogInfoCallCgiResult.Unsupported;
+                        result = EquipmentCatalogSetting.ResultType.NotSupport;
                         return null;
                     }
                     else if (getInfoData.Result == CatalogInfoCallCgiResult.Unsupported
