@@ -300,6 +300,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             getInfoData = new GetInfoData(CatalogInfoCallCgiResult.Success, item);
                         }
                     }
+                    else
+                    {
+                        vi.Dispose();
+                    }
 
                     // These checks repeat the mapping above for whatever result now holds. That is
                     // either the VideoInsight result or the second standard request's result when

@@ -383,6 +383,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                             getInfoData = new GetInfoData(CatalogInfoCallCgiResult.OK, item);
                                         }
                                     }
+                                    else
+                                    {
+                                        Rivaapicomponent.Dispose();
+                                    }
                                     // Any final result, good or an authorization or version
                                     // failure, stops retrying; only other results fall through to
                                     // the EV server attempt.

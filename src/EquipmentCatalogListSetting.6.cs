@@ -493,6 +493,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                         getInfoData = new GetInfoData(CatalogInfoCallCgiResult.Ok, getInfoItem);
                                     }
                                 }
+                                else
+                                {
+                                    userVIAPI.Dispose();
+                                }
                                 // A definite result from the VIApi step ends the retry loop
                                 // without trying EvAPI; otherwise EvAPI is tried next in the same
                                 // pass.

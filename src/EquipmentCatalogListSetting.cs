@@ -485,8 +485,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     libVIAPILight.Port = (UInt16)(dataModel.HttpPort);
                     libVIAPILight.UserName = dataModel.UserName;
                     libVIAPILight.Password = dataModel.Password;
-                    // The library is closed and disposed only on this path, after a successful
-                    // Open.
+                    // The library is closed and disposed after a successful Open, and disposed
+                    // after a failed one.
                     if (libVIAPILight.Open() == Lib_VIAPI.DefCommon.Result.OK)
                     {
                         ASM970.Lib.VIApi.ServerInfo serverInfo = libVIAPILight.GetServerInfo();
@@ -552,6 +552,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             GetInfoItem getInfoItem = new GetInfoItem(tempMac, "VideoInsight IP Server", "1.00", "1.00");
                             getInfoData = new GetInfoData(CatalogInfoCallCgiResult.Success, getInfoItem);
                         }
+                    }
+                    else
+                    {
+                        libVIAPILight.Dispose();
                     }
 
                     if (getInfoData.Result == CatalogInfoCallCgiResult.Success)

@@ -504,7 +504,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 apiV.Port = (ushort)_port;
                                 apiV.UserName = _equipmentLoginId;
                                 apiV.Password = SecureStringConverter.Decode(_equipmentLoginPass);
-                                // apiV is closed and disposed only when Open returns 0.
+                                // apiV is closed and disposed when Open returns 0, else disposed.
                                 if (apiV.Open() == 0)
                                 {
                                     ASM970.Lib.VIApi.ServerInfo info = apiV.GetServerInfo();
@@ -603,6 +603,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                         GetInfoItem item = new GetInfoItem(wkMac, "VideoInsight IP Server", "1.00", "1.00");
                                         getInfoData = new GetInfoData(CatalogInfoCallCgiResult.Ok, item);
                                     }
+                                }
+                                else
+                                {
+                                    apiV.Dispose();
                                 }
                                 // If neither direct query succeeded, getInfoData still holds the
                                 // last CGI result. A rejection result from CGI therefore also ends
@@ -1543,7 +1547,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 apiV.Port = (ushort)_port;
                                 apiV.UserName = _equipmentLoginId;
                                 apiV.Password = SecureStringConverter.Decode(_equipmentLoginPass);
-                                // apiV is closed and disposed only after a successful Open.
+                                // apiV is closed and disposed after a successful Open, else disposed.
                                 if (apiV.Open() == 0)
                                 {
                                     ASM970.Lib.VIApi.ServerInfo info = apiV.GetServerInfo();
@@ -1633,6 +1637,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                         GetInfoItem item = new GetInfoItem(wkMac, "VideoInsight IP Server", "1.00", "1.00");
                                         getInfoData = new GetInfoData(CatalogInfoCallCgiResult.Ok, item);
                                     }
+                                }
+                                else
+                                {
+                                    apiV.Dispose();
                                 }
                                 if (getInfoData.Result == CatalogInfoCallCgiResult.Ok ||
                                     getInfoData.Result == CatalogInfoCallCgiResult.AccessDeniedError ||
