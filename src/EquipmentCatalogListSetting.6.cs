@@ -317,9 +317,9 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             break;
                         }
 
-                        // Any other model returns null here with result left as it was on entry,
-                        // so the caller does not get a specific code for this rejection.
+                        // Any other model returns null here as not supported.
                         getInfoData.Result = CatalogInfoCallCgiResult.Unsupported;
+                        result = EquipmentCatalogSetting.ResultType.NotSupport;
                         return null;
                     }
                     else if (getInfoData.Result == CatalogInfoCallCgiResult.Unsupported
@@ -434,7 +434,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                             int v;
                                             if (int.TryParse(version_split[j], out v))
                                             {
-                                                if (v > base_ver[j])
+                                                if (v > base_ver[j] || (j == base_ver.Length - 1 && v == base_ver[j]))
                                                 {
                                                     break;
                                                 }
@@ -446,9 +446,9 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                             }
                                         }
 
-                                        // j only reaches the array length when no part was
-                                        // greater than its base before a lower one, that is when
-                                        // the version is not newer than the base.
+                                        // j only reaches the array length when a part was lower
+                                        // than its base before any was greater, or the last part
+                                        // is no number; the base itself is accepted.
                                         if (j >= base_ver.Length)
                                         {
                                             APLog.Print("EquipmentCatalogSetting", APLog.LogLevel.Trace, "workProgressDialog_DoWork ★VIサーバーのバージョン不正の為終了");
@@ -492,6 +492,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                         GetInfoItem getInfoItem = new GetInfoItem(strSerial, "VideoInsight IP Server", "1.00", "1.00");
                                         getInfoData = new GetInfoData(CatalogInfoCallCgiResult.Ok, getInfoItem);
                                     }
+                                }
+                                else
+                                {
+                                    userVIAPI.Dispose();
                                 }
                                 // A definite result from the VIApi step ends the retry loop
                                 // without trying EvAPI; otherwise EvAPI is tried next in the same

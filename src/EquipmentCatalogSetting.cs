@@ -504,7 +504,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 apiV.Port = (ushort)_port;
                                 apiV.UserName = _equipmentLoginId;
                                 apiV.Password = SecureStringConverter.Decode(_equipmentLoginPass);
-                                // apiV is closed and disposed only when Open returns 0.
+                                // apiV is closed and disposed when Open returns 0, else disposed.
                                 if (apiV.Open() == 0)
                                 {
                                     ASM970.Lib.VIApi.ServerInfo info = apiV.GetServerInfo();
@@ -541,7 +541,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                             int val = 0;
                                             if (int.TryParse(verNum[pos], out val))
                                             {
-                                                if (val > verDef[pos])
+                                                if (val > verDef[pos] || (pos == verDef.Length - 1 && val == verDef[pos]))
                                                 {
                                                     break;
                                                 }
@@ -554,8 +554,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                         }
 
                                         // pos equals verDef.Length when a part was smaller than its
-                                        // reference before any part was greater, or when no part
-                                        // differed.
+                                        // reference before any part was greater, or the last part
+                                        // is no number; the reference itself is accepted.
                                         if (pos >= verDef.Length)
                                         {
                                             //バージョン不正：前方一致でバージョンが合わない場合
@@ -603,6 +603,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                         GetInfoItem item = new GetInfoItem(wkMac, "VideoInsight IP Server", "1.00", "1.00");
                                         getInfoData = new GetInfoData(CatalogInfoCallCgiResult.Ok, item);
                                     }
+                                }
+                                else
+                                {
+                                    apiV.Dispose();
                                 }
                                 // If neither direct query succeeded, getInfoData still holds the
                                 // last CGI result. A rejection result from CGI therefore also ends
@@ -1543,7 +1547,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 apiV.Port = (ushort)_port;
                                 apiV.UserName = _equipmentLoginId;
                                 apiV.Password = SecureStringConverter.Decode(_equipmentLoginPass);
-                                // apiV is closed and disposed only after a successful Open.
+                                // apiV is closed and disposed after a successful Open, else disposed.
                                 if (apiV.Open() == 0)
                                 {
                                     ASM970.Lib.VIApi.ServerInfo info = apiV.GetServerInfo();
@@ -1577,7 +1581,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                             int val = 0;
                                             if (int.TryParse(verNum[pos], out val))
                                             {
-                                                if (val > verDef[pos])
+                                                if (val > verDef[pos] || (pos == verDef.Length - 1 && val == verDef[pos]))
                                                 {
                                                     break;
                                                 }
@@ -1633,6 +1637,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                         GetInfoItem item = new GetInfoItem(wkMac, "VideoInsight IP Server", "1.00", "1.00");
                                         getInfoData = new GetInfoData(CatalogInfoCallCgiResult.Ok, item);
                                     }
+                                }
+                                else
+                                {
+                                    apiV.Dispose();
                                 }
                                 if (getInfoData.Result == CatalogInfoCallCgiResult.Ok ||
                                     getInfoData.Result == CatalogInfoCallCgiResult.AccessDeniedError ||
