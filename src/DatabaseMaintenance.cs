@@ -722,15 +722,15 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                         EquipmentModel equipment = asrEquipmentList[i];
                         bool updateFlag = false;
 
-                        foreach (KeyValuePair<int, CameraModel> cameraList in equipment.CameraList)
+                        foreach (KeyValuePair<int, CameraModel> camera in equipment.CameraList)
                         {
-                            if (!RecorderSettingManager.Instance.IsSupportModel(equipment.DispCatalogName, equipment.VersionNo, DeviceSettingCommon.SplitCameraModelName(cameraList.Value.DispCatalogName)))
+                            if (!RecorderSettingManager.Instance.IsSupportModel(equipment.DispCatalogName, equipment.VersionNo, DeviceSettingCommon.SplitCameraModelName(camera.Value.DispCatalogName)))
                             {
-                                APLog.PrintEx("Setting", APLog.LogLevel.Warn, equipment.DispCatalogName + " : " + equipment.VersionNo + " : " + cameraList.Value.DispCatalogName + " is not support.");
+                                APLog.PrintEx("Setting", APLog.LogLevel.Warn, equipment.DispCatalogName + " : " + equipment.VersionNo + " : " + camera.Value.DispCatalogName + " is not support.");
                                 // Cameras a recorder does not support are set to no acquisition
                                 // target instead of being removed. The equipment row is written
                                 // only when at least one camera changed.
-                                cameraList.Value.GetTarget = (int)EquipmentModel.Target.None;
+                                camera.Value.GetTarget = (int)EquipmentModel.Target.None;
                                 updateFlag = true;
                             }
                         }
@@ -994,8 +994,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
                     using (var command = conn.CreateCommand())
                     {
-                        var commandText = "SELECT SYNC_DB_DT FROM T_MSYSTEM_SETTING WHERE MANAGEMENT_SEQ = 1;";
-                        command.CommandText = commandText;
+                        command.CommandText = "SELECT SYNC_DB_DT FROM T_MSYSTEM_SETTING WHERE MANAGEMENT_SEQ = 1;";
                         command.Transaction = conn.BeginTransaction();
                         command.ExecuteNonQuery();
                         using (var adapter = new SQLiteDataAdapter(command))
@@ -1068,10 +1067,9 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 {
                     // Writes to asdb.db in the fixed data folder.
                     var path = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Lorvolin\ASM300\db\" + "asdb.db";
-                    var connectionString = "Data Source=" + path + ";Version=3;";
-                    conn.ConnectionString = connectionString;
+                    conn.ConnectionString = "Data Source=" + path + ";Version=3;";
                     conn.Open();
-                    DbCommand command = (DbCommand)conn.CreateCommand();
+                    DbCommand command = conn.CreateCommand();
                     command.CommandText =
                       "UPDATE T_MSYSTEM_SETTING SET SYNC_DB_DT = @syncDbDt " +
                       "WHERE  MANAGEMENT_SEQ = 1;";
@@ -2227,31 +2225,31 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         private int CheckSqlServerVersionAgreement()
         {
             APLog.Print(APLog.TRACE, APLog.LogLevel.Trace, "DataBaseMaintenance.CheckSqlServerVersionAgreement()");
-            string[] BackupVersion = CapabilityInfoManager.SQLServerVersion;
-            string[] AsmVersion = CapabilityInfoManager.SQLServerVersionBackup;
-            string tmpBackupVersionStr = null;
-            string tmpAsmVersionStr = null;
+            string[] currentSQLServerVersion = CapabilityInfoManager.SQLServerVersion;
+            string[] backupFileSQLServerVersion = CapabilityInfoManager.SQLServerVersionBackup;
+            string sqlServerVersion = null;
+            string backupSqlServerVersion = null;
             int ret = 0;
 
-            if (BackupVersion != null && AsmVersion != null)
+            if (currentSQLServerVersion != null && backupFileSQLServerVersion != null)
             {
                 // Only the first two version parts are used. Example: {"10","50","3"} becomes
                 // "1050". A missing array leaves the result 0.
                 for (int i = 0; i < 2; i++)
                 {
-                    if (i < BackupVersion.Length && i < AsmVersion.Length)
+                    if (i < currentSQLServerVersion.Length && i < backupFileSQLServerVersion.Length)
                     {
-                        tmpBackupVersionStr = tmpBackupVersionStr + BackupVersion[i];
-                        tmpAsmVersionStr = tmpAsmVersionStr + AsmVersion[i];
+                        sqlServerVersion = sqlServerVersion + currentSQLServerVersion[i];
+                        backupSqlServerVersion = backupSqlServerVersion + backupFileSQLServerVersion[i];
                     }
                 }
 
                 //マイグレーション元であるSQLServerのバージョンの方が大きい場合にエラーを出す
-                if (String.Compare(tmpBackupVersionStr, tmpAsmVersionStr) < 0)
+                if (String.Compare(sqlServerVersion, backupSqlServerVersion) < 0)
                 {
                     APLog.Print(APLog.TRACE, APLog.LogLevel.Trace, "DataBaseMaintenance.CheckSqlServerVersionAgreement() " + "SQLServerバージョンエラー");
-                    APLog.Print(APLog.TRACE, APLog.LogLevel.Trace, "DataBaseMaintenance.CheckSqlServerVersionAgreement() SQLServerバージョン=" + tmpBackupVersionStr);
-                    APLog.Print(APLog.TRACE, APLog.LogLevel.Trace, "DataBaseMaintenance.CheckSqlServerVersionAgreement() SQLServerバージョン(バックアップファイル)=" + tmpAsmVersionStr);
+                    APLog.Print(APLog.TRACE, APLog.LogLevel.Trace, "DataBaseMaintenance.CheckSqlServerVersionAgreement() SQLServerバージョン=" + sqlServerVersion);
+                    APLog.Print(APLog.TRACE, APLog.LogLevel.Trace, "DataBaseMaintenance.CheckSqlServerVersionAgreement() SQLServerバージョン(バックアップファイル)=" + backupSqlServerVersion);
                     ret = 11;
                 }
             }
@@ -2761,21 +2759,19 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             {
                                 APLog.Print("ASDBUpdate", APLog.LogLevel.Error, "FileDelete(" + aslog_Path + "):" + ex.ToString());
                             }
-                            var connectionString_tlog = "Data Source=" + aslog_Path + ";Version=3;";
-                            cnn.ConnectionString = connectionString_tlog;
+                            cnn.ConnectionString = "Data Source=" + aslog_Path + ";Version=3;";
                             cnn.Open();
                             // 一時退避対象のTLOGテーブルをattachする.
-                            DbCommand attachCom = (DbCommand)cnn.CreateCommand();
+                            DbCommand attachCom = cnn.CreateCommand();
                             var ORG_path = System.Environment.GetFolderPath(
                             Environment.SpecialFolder.CommonApplicationData) + @"\Lorvolin\ASM300\db\" + "asdb.db";
                             // The path is placed into the SQL text unescaped, so a path containing
                             // a single quote would break the statement. GetFullPath gives it the
                             // separators of the platform, as SQLite opens it itself.
-                            var attachcommandText = "ATTACH DATABASE'" + Path.GetFullPath(ORG_path) + "' AS ORG";
-                            attachCom.CommandText = attachcommandText;
+                            attachCom.CommandText = "ATTACH DATABASE'" + Path.GetFullPath(ORG_path) + "' AS ORG";
                             attachCom.ExecuteNonQuery();
 
-                            DbCommand createaslogtable = (DbCommand)cnn.CreateCommand();
+                            DbCommand createaslogtable = cnn.CreateCommand();
                             // This schema must match T_TLOG_INFO in asdb.db column for column,
                             // because the copy uses "select *".
                             createaslogtable.CommandText =
@@ -2810,12 +2806,12 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
                             createaslogtable.ExecuteNonQuery();
 
-                            DbCommand insertasdblogtable = (DbCommand)cnn.CreateCommand();
+                            DbCommand insertasdblogtable = cnn.CreateCommand();
                             insertasdblogtable.CommandText =
                                     "insert into main.T_TLOG_INFO select * from ORG.T_TLOG_INFO";
                             insertasdblogtable.ExecuteNonQuery();
 
-                            DbCommand detachCom = (DbCommand)cnn.CreateCommand();
+                            DbCommand detachCom = cnn.CreateCommand();
                             detachCom.CommandText = "DETACH DATABASE ORG";
                             detachCom.ExecuteNonQuery();
 
@@ -2836,14 +2832,14 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     }
                 }
 
-                var applylogdata = new ApplyOldDatabaseSetting();
+                var applyOldDatabase = new ApplyOldDatabaseSetting();
                 // Imports the backup copy into the live database. The result codes are handled the
                 // same way as in LoadDBDataForUpdate.
-                Result = applylogdata.ApplyOldDatabase(this._sqlMaintenance.FilePath, _sqlMaintenance.FilePath2, GetDatabaseFilePath(),
+                Result = applyOldDatabase.ApplyOldDatabase(this._sqlMaintenance.FilePath, _sqlMaintenance.FilePath2, GetDatabaseFilePath(),
                                                                  this._sqlMaintenance.ExeDistinction, this._sqlMaintenance.BackupDBVersion);
                 // Collected for the final status notice, so the listener can list the rows that
                 // failed.
-                errorDataList = applylogdata.ErrorDataList;
+                errorDataList = applyOldDatabase.ErrorDataList;
                 if (this.Result.Equals(8))
                 {
                     //マイグレーションで更新された場合に更新後のデータを読み込む
@@ -2865,21 +2861,21 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 }
                 else
                 {
-                    this._equipmentLoginId = applylogdata.EquipmentLoginId;
-                    this._equipmentLoginIdDisableFlag = applylogdata.EquipmentLoginIdDisableFlag;
-                    this._getTargetList = applylogdata.GetTargetList;
-                    this._otherEquipmentList = applylogdata.OtherEquipmentList;
-                    this._otherEquipmentGroupList = applylogdata.OtherEquipmentGroupList;
-                    this._otherEquipmentMapList = applylogdata.OtherEquipmentMapList;
+                    this._equipmentLoginId = applyOldDatabase.EquipmentLoginId;
+                    this._equipmentLoginIdDisableFlag = applyOldDatabase.EquipmentLoginIdDisableFlag;
+                    this._getTargetList = applyOldDatabase.GetTargetList;
+                    this._otherEquipmentList = applyOldDatabase.OtherEquipmentList;
+                    this._otherEquipmentGroupList = applyOldDatabase.OtherEquipmentGroupList;
+                    this._otherEquipmentMapList = applyOldDatabase.OtherEquipmentMapList;
                 }
 
                 //マイグレーション対応の為に取込み後、それぞれの値を変更対応する
-                this.Result = applylogdata.UpdateCapabilityToFishEye();
+                this.Result = applyOldDatabase.UpdateCapabilityToFishEye();
                 if (this.Result.Equals(1))
                 {
                     return;
                 }
-                applylogdata.DeleteCroppingInfoAndResolutionInfo();
+                applyOldDatabase.DeleteCroppingInfoAndResolutionInfo();
 
                 System.Collections.Generic.Dictionary<int, Lorvolin.Bus.Asx.Logic.DataModel.SettingDataModel.LevelSettingModel> dicLevel;
                 LevelSetting levelSetting = new LevelSetting();
@@ -2898,27 +2894,25 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     {
                         try
                         {
-                            var connectionString = "Data Source=" + dbPath + ";Version=3;";
-                            cnn.ConnectionString = connectionString;
+                            cnn.ConnectionString = "Data Source=" + dbPath + ";Version=3;";
                             cnn.Open();
                             //  Vacuumコマンドを叩くために、一度テーブルを削除する.
-                            DbCommand dropCom = (DbCommand)cnn.CreateCommand();
+                            DbCommand dropCom = cnn.CreateCommand();
                             // The restored table is dropped first so that VACUUM can reclaim its
                             // space and the recreated table holds only the saved rows.
                             dropCom.CommandText = "drop table T_TLOG_INFO";
                             dropCom.ExecuteNonQuery();
                             //  不要テーブルがドロップ後に、Vacuumを叩いて、ファイルを最適化する.
-                            DbCommand vacuumCom = (DbCommand)cnn.CreateCommand();
+                            DbCommand vacuumCom = cnn.CreateCommand();
                             vacuumCom.CommandText = "VACUUM";
                             vacuumCom.ExecuteNonQuery();
 
-                            DbCommand attachCom = (DbCommand)cnn.CreateCommand();
+                            DbCommand attachCom = cnn.CreateCommand();
                             var aslogpath = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Lorvolin\ASM300\db\" + "aslog.db";
-                            var attachCommmandText = "ATTACH DATABASE'" + Path.GetFullPath(aslogpath) + "' AS ORG";
-                            attachCom.CommandText = attachCommmandText;
+                            attachCom.CommandText = "ATTACH DATABASE'" + Path.GetFullPath(aslogpath) + "' AS ORG";
                             attachCom.ExecuteNonQuery();
 
-                            DbCommand createaslogtable = (DbCommand)cnn.CreateCommand();
+                            DbCommand createaslogtable = cnn.CreateCommand();
                             createaslogtable.CommandText =
                             "CREATE TABLE T_TLOG_INFO ( " +
                             "LOG_SEQ integer primary key AUTOINCREMENT NOT NULL" +
@@ -2951,13 +2945,13 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
                             createaslogtable.ExecuteNonQuery();
 
-                            DbCommand insertseqlogtable = (DbCommand)cnn.CreateCommand();
+                            DbCommand insertseqlogtable = cnn.CreateCommand();
                             insertseqlogtable.CommandText =
                                     "insert into main.T_TLOG_INFO select * from ORG.T_TLOG_INFO";
                             insertseqlogtable.ExecuteNonQuery();
 
                             //	退避テーブルを解除する
-                            DbCommand detachCom = (DbCommand)cnn.CreateCommand();
+                            DbCommand detachCom = cnn.CreateCommand();
                             detachCom.CommandText = "DETACH DATABASE ORG";
                             detachCom.ExecuteNonQuery();
                             try
@@ -3146,12 +3140,12 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     EquipmentModel equipment = asrEquipmentList[i];
                     bool updateFlag = false;
 
-                    foreach (KeyValuePair<int, CameraModel> cameraList in equipment.CameraList)
+                    foreach (KeyValuePair<int, CameraModel> camera in equipment.CameraList)
                     {
-                        if (!RecorderSettingManager.Instance.IsSupportModel(equipment.DispCatalogName, equipment.VersionNo, DeviceSettingCommon.SplitCameraModelName(cameraList.Value.DispCatalogName)))
+                        if (!RecorderSettingManager.Instance.IsSupportModel(equipment.DispCatalogName, equipment.VersionNo, DeviceSettingCommon.SplitCameraModelName(camera.Value.DispCatalogName)))
                         {
-                            APLog.PrintEx("Setting", APLog.LogLevel.Warn, equipment.DispCatalogName + " : " + equipment.VersionNo + " : " + cameraList.Value.DispCatalogName + " is not support.");
-                            cameraList.Value.GetTarget = (int)EquipmentModel.Target.None;
+                            APLog.PrintEx("Setting", APLog.LogLevel.Warn, equipment.DispCatalogName + " : " + equipment.VersionNo + " : " + camera.Value.DispCatalogName + " is not support.");
+                            camera.Value.GetTarget = (int)EquipmentModel.Target.None;
                             updateFlag = true;
                         }
                     }
@@ -3438,7 +3432,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             try
             {
                 // Checks the default file before any service is stopped. The exception still
-                // passes through the finally block, which restarts services unless Result is 2.
+                // passes through the finally block, which restarts the services.
                 if (!File.Exists(this._sqlMaintenance.FilePath))
                 {
                     throw new FileNotFoundException("初期化用バックアップファイルが存在しない");
@@ -3650,7 +3644,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             APLog.Print(APLog.TRACE, APLog.LogLevel.Trace, "DataBaseMaintenance.AsdbCheck() start");
 
             bool mismatch = false;
-            bool refundsFlg = false;
+            bool succeeded = false;
             bool updateFlg = false;
             Collection<UserSettingDataModel> userAsdbModelList = null;
             Collection<UserSettingDataModel> userModelList = null;
@@ -3784,7 +3778,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             }
 
             // Defaults to true, so a clean check returns true without touching any service.
-            refundsFlg = true;
+            succeeded = true;
             if (mismatch || updateFlg)
             {
                 // Level fixes are written before the services are stopped. They are written even
@@ -3815,15 +3809,15 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                         if (ret != 0)
                         {
                             APLog.PrintEx(APLog.TRACE, APLog.LogLevel.Trace, "DataBaseMaintenance.AsdbCheck() サービス停止　失敗　LorvolinAlarmReceiver");
-                            refundsFlg = false;
-                            return refundsFlg;
+                            succeeded = false;
+                            return succeeded;
                         }
                     }
                     else
                     {
                         APLog.PrintEx(APLog.TRACE, APLog.LogLevel.Trace, "DataBaseMaintenance.AsdbCheck() サービス停止　失敗　AutoDeleter");
-                        refundsFlg = false;
-                        return refundsFlg;
+                        succeeded = false;
+                        return succeeded;
                     }
 
 
@@ -3833,8 +3827,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                         if (ret != 0)
                         {
                             APLog.PrintEx(APLog.TRACE, APLog.LogLevel.Trace, "DataBaseMaintenance.AsdbCheck() サービス停止　失敗　ASM300 Time Line Service");
-                            refundsFlg = false;
-                            return refundsFlg;
+                            succeeded = false;
+                            return succeeded;
                         }
                     }
 
@@ -3842,8 +3836,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     if (ret != 0)
                     {
                         APLog.PrintEx(APLog.TRACE, APLog.LogLevel.Trace, "DataBaseMaintenance.AsdbCheck() サービス停止　失敗　ASDB");
-                        refundsFlg = false;
-                        return refundsFlg;
+                        succeeded = false;
+                        return succeeded;
                     }
                     APLog.PrintEx(APLog.TRACE, APLog.LogLevel.Trace, "DataBaseMaintenance.AsdbCheck() サービス停止　終了");
 
@@ -3907,7 +3901,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             }
                         }
                         // A failed start makes the check fail, as a failed stop does.
-                        refundsFlg = ret == 0;
+                        succeeded = ret == 0;
                         APLog.PrintEx(APLog.TRACE, APLog.LogLevel.Trace, "DataBaseMaintenance.AsdbCheck() サービス起動　終了");
                     }
 
@@ -3924,7 +3918,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
             APLog.PrintEx(APLog.TRACE, APLog.LogLevel.Trace, "DataBaseMaintenance.AsdbCheck() end");
 
-            return refundsFlg;
+            return succeeded;
         }
         #endregion
     }
