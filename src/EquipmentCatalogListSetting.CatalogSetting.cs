@@ -66,13 +66,13 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             {
                 cc = new HttpConnection(ipAddress, port, _proxyHostName,
                                         _proxyPort, proxyFlag, userName,
-                                        password, param.SslFlag, (HttpConnection.AuthenticationType)param.Authentication);
+                                        password, param.SslFlag, param.Authentication);
             }
             else
             {
                 cc = new HttpConnection(ipAddress, port, _proxyHostName,
                                         _proxyPort, proxyFlag, userName,
-                                        password, param.SslFlag, (HttpConnection.AuthenticationType)param.Authentication);
+                                        password, param.SslFlag, param.Authentication);
             }
 
             //機器への認証が完了していないか判定
@@ -300,7 +300,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                     Rivaapicomponent.Port = (UInt16)port;
                                     Rivaapicomponent.UserName = userName;
                                     Rivaapicomponent.Password = SecureStringConverter.Decode(password);
-                                    if (Rivaapicomponent.Open() == 0)
+                                    if (Rivaapicomponent.Open() == Lib_VIAPI.DefCommon.Result.OK)
                                     {
                                         ASM970.Lib.VIApi.ServerInfo viInfo = Rivaapicomponent.GetServerInfo();
                                         Rivaapicomponent.Close();

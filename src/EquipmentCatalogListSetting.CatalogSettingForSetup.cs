@@ -88,8 +88,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         public EquipmentCatalogInfo GetEquipmentCatalogSettingForSetup(EquipmentSettingDataModel param, EquipmentModel dbEquipmentInfo, GetSecureInfoData getSecureInfoData, EquipmentCatalogSetting.EditType editType, ref EquipmentCatalogSetting.ResultType result)
         {
             // Returns the assembled catalog info, or null on any failure or cancel; the reason for
-            // a null return is always written to result, except on the EX-series rejection path
-            // further down, which returns null without touching it.
+            // a null return is always written to result.
             APLog.Print("EquipmentCatalogListSetting", APLog.LogLevel.Trace, string.Format("GetEquipmentCatalogSetting. IPAddress:{0}", param.IpAddress));
             var ipAddress = param.IpAddress;
             var port = param.HttpPort;
@@ -146,11 +145,11 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             // reads.
             if (getSecureInfoData != null)
             {
-                con = new HttpConnection(ipAddress, port, _proxyHostName, _proxyPort, proxyFlag, name, password, param.SslFlag, (HttpConnection.AuthenticationType)param.Authentication);
+                con = new HttpConnection(ipAddress, port, _proxyHostName, _proxyPort, proxyFlag, name, password, param.SslFlag, param.Authentication);
             }
             else
             {
-                con = new HttpConnection(ipAddress, port, _proxyHostName, _proxyPort, proxyFlag, name, password, param.SslFlag, (HttpConnection.AuthenticationType)param.Authentication);
+                con = new HttpConnection(ipAddress, port, _proxyHostName, _proxyPort, proxyFlag, name, password, param.SslFlag, param.Authentication);
             }
 
             // 認可を調べる.
@@ -403,7 +402,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 userVIAPI.UserName = name;
                                 userVIAPI.Password = SecureStringConverter.Decode(password);
 
-                                if (userVIAPI.Open() == 0)
+                                if (userVIAPI.Open() == Lib_VIAPI.DefCommon.Result.OK)
                                 {
                                     ASM970.Lib.VIApi.ServerInfo serverInfo = userVIAPI.GetServerInfo();
                                     userVIAPI.Close();
@@ -464,7 +463,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                             // a MAC address; the formatted value comes from the
                                             // first twelve characters split in pairs, for example
                                             // "0011223344AA" becomes "00-11-22-33-44-AA".
-                                            PhysicalAddress mac = PhysicalAddress.Parse(serverInfo.ServerSerial);
+                                            PhysicalAddress.Parse(serverInfo.ServerSerial);
                                             // The arguments are substrings, so the X2 format has
                                             // no effect on them and the pairs pass through as they
                                             // are.

@@ -54,7 +54,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 httpProxyAddress, httpProxyPortNo, dataModel.ProxyFlag,
                 dataModel.UserName, SecureStringConverter.Encode(dataModel.Password),
                 dataModel.SslFlag,
-                (HttpConnection.AuthenticationType)dataModel.Authentication);
+                dataModel.Authentication);
 
             // 戻り値の検討
             var retStatus = DeviceEditorDataModel.DeviceStatus.ConnectNo;
@@ -229,7 +229,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     // A return of 0 from Open is treated as a connected session. On any other
                     // value the server is not queried, and getInfoData keeps the result of the
                     // second request.
-                    if (vi.Open() == 0)
+                    if (vi.Open() == Lib_VIAPI.DefCommon.Result.OK)
                     {
                         ServerInfo info = vi.GetServerInfo();
                         vi.Close();
@@ -242,7 +242,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             string[] versionParts = version.Split('.');
                             APLog.Print("EquipmentCatalogSetting", APLog.LogLevel.Info, ("workProgressDialog_DoWork ：VI Version = " + version));
                             int[] checkVersion = { 6, 2, 18, 1 };
-                            int i2 = 0;
+                            int index = 0;
                             if (versionParts.Length != checkVersion.Length)
                             {
                                 retStatus = DeviceEditorDataModel.DeviceStatus.BadVersion;
@@ -250,21 +250,21 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 // never retried.
                                 break;
                             }
-                            for (i2 = 0; i2 < checkVersion.Length; ++i2)
+                            for (index = 0; index < checkVersion.Length; ++index)
                             {
                                 int versionNum;
-                                if (int.TryParse(versionParts[i2], out versionNum) && (versionNum > checkVersion[i2] || (i2 == checkVersion.Length - 1 && versionNum == checkVersion[i2])))
+                                if (int.TryParse(versionParts[index], out versionNum) && (versionNum > checkVersion[index] || (index == checkVersion.Length - 1 && versionNum == checkVersion[index])))
                                 {
                                     break;
                                 }
-                                if (int.TryParse(versionParts[i2], out versionNum) && (versionNum < checkVersion[i2]))
+                                if (int.TryParse(versionParts[index], out versionNum) && (versionNum < checkVersion[index]))
                                 {
-                                    i2 = checkVersion.Length;
+                                    index = checkVersion.Length;
                                     break;
                                 }
                             }
                             // VIServer対応　String151s START
-                            if (i2 >= checkVersion.Length)
+                            if (index >= checkVersion.Length)
                             {
                                 APLog.Print("EquipmentCatalogSetting", APLog.LogLevel.Info, "workProgressDialog_DoWork ★VIサーバーのバージョン不正の為終了");
                                 retStatus = DeviceEditorDataModel.DeviceStatus.BadVersion;
@@ -279,7 +279,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 // serial is shorter than 12 characters. Both cases end in the
                                 // catch below. For example, the serial 0011AABBCCDD becomes
                                 // 00-11-AA-BB-CC-DD.
-                                PhysicalAddress addr = PhysicalAddress.Parse(info.ServerSerial);
+                                PhysicalAddress.Parse(info.ServerSerial);
                                 macAddress = string.Format("{0:X2}-{1:X2}-{2:X2}-{3:X2}-{4:X2}-{5:X2}",
                                     info.ServerSerial.Substring(0, 2), info.ServerSerial.Substring(2, 2),
                                     info.ServerSerial.Substring(4, 2), info.ServerSerial.Substring(6, 2),
@@ -541,7 +541,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             APLog.PrintEx(nameof(Setting), APLog.LogLevel.Info, $"{checkDataModel.IpAddress}:{checkDataModel.HttpPort}");
 
             var httpConnection = new HttpConnection(checkDataModel.IpAddress, checkDataModel.HttpPort, checkDeviceInfo._httpProxyHostName, checkDeviceInfo._httpProxyPort, checkDataModel.ProxyFlag,
-                checkDataModel.UserName, SecureStringConverter.Encode(checkDataModel.Password), checkDataModel.SslFlag, (HttpConnection.AuthenticationType)checkDataModel.Authentication);
+                checkDataModel.UserName, SecureStringConverter.Encode(checkDataModel.Password), checkDataModel.SslFlag, checkDataModel.Authentication);
             // Every failure below is recorded in checkDataModel.DeviceStatus instead of being
             // returned. Success is set only at the end.
             retStatus = CheckModelCamera(httpConnection, getInfoData);

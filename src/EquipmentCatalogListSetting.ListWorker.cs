@@ -312,7 +312,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 HttpConnection httpConnection = new HttpConnection(eqSettingInfo.RecorderInfo.IPAddress, eqSettingInfo.RecorderInfo.HttpPortNo,
                                                                                     this._proxyHostName, this._proxyPort, eqSettingInfo.RecorderInfo.UseHttpFlag,
                                                                                     eqCtDataModel.UserName, SecureStringConverter.Encode(eqCtDataModel.Password), eqCtDataModel.SslFlag,
-                                                                                    (HttpConnection.AuthenticationType)eqCtDataModel.Authentication);
+                                                                                    eqCtDataModel.Authentication);
 
                                 // Each device type reads its serial number through its own CGI.
                                 // Other types leave SerialNo unchanged.
@@ -367,7 +367,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                     // 接続確認のみはしない
                                     if ((_isConnectionCheckOnly == false) && (eqSettingInfo.EquipmentType == EquipmentSettingType.Recorder) && (_setBinFileInput == true))
                                     {
-                                        bool flag = false;
+                                        bool succeeded = false;
                                         string setBin;
 
                                         // Cipher keys are fetched only when at least one secure
@@ -388,17 +388,17 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
                                         setBin = binCtrl.GetRecBinFile(eqSettingInfo.RecorderInfo.IPAddress, eqSettingInfo.RecorderInfo.EquipmentLoginId,
                                             SecureStringConverter.Encode(eqSettingInfo.RecorderInfo.EquipmentLoginPass), eqCtDataModel.ModelName, getRecorderUid,
-                                            httpConnection, RecorderUid, out flag, eqSettingInfo.RecorderInfo.FtpPortNo);
+                                            httpConnection, RecorderUid, out succeeded, eqSettingInfo.RecorderInfo.FtpPortNo);
                                           
-                                        // flag first reports whether the file was obtained.
+                                        // succeeded first reports whether the file was obtained.
                                         // ReadBinFile then overwrites it to report whether the
                                         // file could be parsed.
-                                        if (flag)
+                                        if (succeeded)
                                         {
                                             RecorderBinModel recorderBin = binCtrl.ReadBinFile(eqSettingInfo.RecorderInfo.DispCatalogName,
-                                                eqSettingInfo.RecorderInfo.VersionNo, setBin, out flag);
+                                                eqSettingInfo.RecorderInfo.VersionNo, setBin, out succeeded);
 
-                                            if (flag)
+                                            if (succeeded)
                                             {
                                                 // 言語、日付情報の変更
                                                 if (!this._recorderPropertieDic.ContainsKey(eqSettingInfo.RecorderInfo.MacAddress))
@@ -412,7 +412,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
                                                 // 言語コードの差し替え
                                                 string lang = RegistryRemoteObjectManager.Instance.ASDB.GetStringRegistry("ASM300_Setting", "LanguageSetting");
-                                                binCtrl.SetLanguage((string)lang, eqCtDataModel.ModelName, this._recorderPropertieDic[eqSettingInfo.RecorderInfo.MacAddress]);
+                                                binCtrl.SetLanguage(lang, eqCtDataModel.ModelName, this._recorderPropertieDic[eqSettingInfo.RecorderInfo.MacAddress]);
 
                                                 AsDateFormat dateFormatLocal = (AsDateFormat)RegistryRemoteObjectManager.Instance.ASDB.GetIntRegistry("ASM300_Setting", "DateFormatSetting");
                                                 int timeFormat = RegistryRemoteObjectManager.Instance.ASDB.GetIntRegistry("ASM300_Setting", "TimeFormatSetting");
@@ -485,7 +485,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             // device that throws still advances the bar. Devices skipped as
                             // offline never advance it.
                             work += step;
-                            _bw.ReportProgress((int)work, null);
+                            _bw.ReportProgress(work, null);
                         }
 
                         // This passes _result as it stands. The loop assigns it only on failure
@@ -501,7 +501,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             {
                 // With no devices to check, the bar jumps straight to complete, and
                 // _eqSettingInfoList stays null.
-                _bw.ReportProgress((int)100, null);
+                _bw.ReportProgress(100, null);
             }
         }
     }

@@ -179,14 +179,14 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                         // registered equipment, the entry switches to update and
                                         // uses that model; otherwise an empty model is passed on.
                                         EquipmentCatalogSetting.EditType editType = EquipmentCatalogSetting.EditType.AddType;
-                                        EquipmentModel eqCatalog = new EquipmentModel();
+                                        EquipmentModel eqModel = new EquipmentModel();
 
                                         foreach (EquipmentModel eq in equipmentList)
                                         {
                                             if (dt.OnLineEquipmentId == eq.EquipmentId)
                                             {
                                                 editType = EquipmentCatalogSetting.EditType.UpdateType;
-                                                eqCatalog = eq;
+                                                eqModel = eq;
                                                 break;
                                             }
                                         }
@@ -200,7 +200,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                         {
                                             GetSecureSettingForSetup(dt, ref getSecureInfoData);
                                         }
-                                        EquipmentCatalogInfo eqCatalogInfo = GetEquipmentCatalogSettingForSetup(dt, eqCatalog, getSecureInfoData, editType, ref result);
+                                        EquipmentCatalogInfo eqCatalogInfo = GetEquipmentCatalogSettingForSetup(dt, eqModel, getSecureInfoData, editType, ref result);
                                         if (eqCatalogInfo != null)
                                         {
                                             // 1 means the recorder target and 2 means the camera
@@ -216,7 +216,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                             EquipmentSettingDataInfo eqSettingInfo = new EquipmentSettingDataInfo();
                                              // The checkOnly flag set at the start is passed into
                                              // the conversion.
-                                             eqSettingInfo = _eqDataConvert.eqModelToEqCatalogInfo(dt, eqCatalogInfo, editType, targetKind, eqCatalog, _isConnectionCheckOnly);
+                                             eqSettingInfo = _eqDataConvert.eqModelToEqCatalogInfo(dt, eqCatalogInfo, editType, targetKind, eqModel, _isConnectionCheckOnly);
                                             if (NxSeriesCommon.IsNxSeries(eqSettingInfo.RecorderInfo.CatalogName) && getSecureInfoData != null)
                                             {
                                                 var secureInfoData = new global::DataModel.DeviceEditorDataModel.SecureInfoData(getSecureInfoData.Item.SecConnection,
@@ -247,7 +247,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                                 eqSettingInfo.RecorderInfo.UseHttpFlag,
                                                 dt.UserName,
                                                 SecureStringConverter.Encode(dt.Password),
-                                                dt.SslFlag, (HttpConnection.AuthenticationType)dt.Authentication);
+                                                dt.SslFlag, dt.Authentication);
                                                 string uID = string.Empty;
                                                 RecorderBinFileComponent recbin = new RecorderBinFileComponent();
                                                 // The recorder UID is required by the cipher request

@@ -239,12 +239,12 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             
             // Waits for every device before the list goes back as the result, so each model's
             // DeviceStatus is final when the worker completes.
-            foreach (Thread convertThread in threadList)
+            foreach (Thread thread in threadList)
             {
-                convertThread.Join();
+                thread.Join();
             }
             e.Result = listEquipmentSettingDataModel;
-            _bw.ReportProgress((int)100, null);
+            _bw.ReportProgress(100, null);
             System.Threading.Thread.Sleep(100);
         }
         private void ThreadWorkerCheckDeviceConnection(object threadParam)
@@ -335,7 +335,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                                             dataModel.UserName,
                                                             SecureStringConverter.Encode(dataModel.Password),
                                                             dataModel.SslFlag,
-                                                            (HttpConnection.AuthenticationType)dataModel.Authentication);
+                                                            dataModel.Authentication);
 
             // The model check runs first, so a wrong model is reported as such rather than as an
             // authorization failure.
@@ -496,28 +496,28 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
                         if (serverInfo != null)
                         {
-                            string tempVer = serverInfo.Version;
+                            string version = serverInfo.Version;
                             // The version must have exactly as many dot-separated parts as minVer,
                             // otherwise the result is VersionError.
-                            string[] tempVerList = tempVer.Split('.');
-                            APLog.Print("EquipmentCatalogSetting", APLog.LogLevel.ERR, "workProgressDialog_DoWork ：VI Version = " + tempVer);
+                            string[] versionParts = version.Split('.');
+                            APLog.Print("EquipmentCatalogSetting", APLog.LogLevel.ERR, "workProgressDialog_DoWork ：VI Version = " + version);
                             int[] minVer = { 6, 2, 18, 1 };
                             int index = 0;
-                            if (tempVerList.Length != minVer.Length)
+                            if (versionParts.Length != minVer.Length)
                             {
                                 status = DeviceStatus.VersionError;
                                 break;
                             }
                             for (index = 0; index < minVer.Length; index++)
                             {
-                                int tempVerNum;
-                                if (int.TryParse(tempVerList[index], out tempVerNum))
+                                int versionNum;
+                                if (int.TryParse(versionParts[index], out versionNum))
                                 {
-                                    if (tempVerNum > minVer[index] || (index == minVer.Length - 1 && tempVerNum == minVer[index]))
+                                    if (versionNum > minVer[index] || (index == minVer.Length - 1 && versionNum == minVer[index]))
                                     {
                                         break;
                                     }
-                                    if (tempVerNum < minVer[index])
+                                    if (versionNum < minVer[index])
                                     {
                                         index = minVer.Length;
                                         break;
@@ -530,7 +530,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 status = DeviceStatus.VersionError;
                                 break;
                             }
-                            string tempMac = null;
+                            string macAddress = null;
                             try
                             {
                                 // Parse is used only to validate ServerSerial; a malformed value
@@ -539,7 +539,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 // "00-11-22-33-44-AA". Substring needs at least 12 characters. The
                                 // pieces are strings, so the X2 specifier leaves them unchanged.
                                 System.Net.NetworkInformation.PhysicalAddress.Parse(serverInfo.ServerSerial);
-                                tempMac = string.Format(@"{0:X2}-{1:X2}-{2:X2}-{3:X2}-{4:X2}-{5:X2}", serverInfo.ServerSerial.Substring(0, 2), serverInfo.ServerSerial.Substring(2, 2), serverInfo.ServerSerial.Substring(4, 2), serverInfo.ServerSerial.Substring(6, 2), serverInfo.ServerSerial.Substring(8, 2), serverInfo.ServerSerial.Substring(10, 2));
+                                macAddress = string.Format(@"{0:X2}-{1:X2}-{2:X2}-{3:X2}-{4:X2}-{5:X2}", serverInfo.ServerSerial.Substring(0, 2), serverInfo.ServerSerial.Substring(2, 2), serverInfo.ServerSerial.Substring(4, 2), serverInfo.ServerSerial.Substring(6, 2), serverInfo.ServerSerial.Substring(8, 2), serverInfo.ServerSerial.Substring(10, 2));
                             }
                             catch (Exception)
                             {
@@ -549,7 +549,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             }
                             // The server is wrapped as a successful GetInfo reply, so the checks
                             // below and the callers treat it like an ordinary recorder answer.
-                            GetInfoItem getInfoItem = new GetInfoItem(tempMac, "VideoInsight IP Server", "1.00", "1.00");
+                            GetInfoItem getInfoItem = new GetInfoItem(macAddress, "VideoInsight IP Server", "1.00", "1.00");
                             getInfoData = new GetInfoData(CatalogInfoCallCgiResult.Success, getInfoItem);
                         }
                     }
