@@ -535,7 +535,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                     dbVersionNumber += match.ToString();
                                 }
 
-                                APLog.Print(nameof(SqlApplyOldDatabaseSetting), APLog.LogLevel.D_LEVEL, "AddDefaultNewRows() バックアップファイルのバージョン:" + dbVersionNumber.ToString());
+                                APLog.Print(nameof(SqlApplyOldDatabaseSetting), APLog.LogLevel.D_LEVEL, "AddDefaultNewRows() バックアップファイルのバージョン:" + dbVersionNumber);
 
                                 //T_MAD_CONNECT,T_MLAYOUT_SETTINGはバックアップファイルに行があればCOMMAND_CATEGORY_NAMEとして格納して退避させておく
                                 if (this._arrayNewTableName[count] == "T_MAD_CONNECT" || this._arrayNewTableName[count] == "T_MLAYOUT_SETTING")
@@ -762,7 +762,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                         dbVersionNumber += match.ToString();
                                     }
 
-                                    APLog.Print(nameof(SqlApplyOldDatabaseSetting), APLog.LogLevel.D_LEVEL, "AddDefaultNewRows() バックアップファイルのバージョン:" + dbVersionNumber.ToString());
+                                    APLog.Print(nameof(SqlApplyOldDatabaseSetting), APLog.LogLevel.D_LEVEL, "AddDefaultNewRows() バックアップファイルのバージョン:" + dbVersionNumber);
 
                                     //同一行があるかチェック
                                     sqlQuery.CommandText = "SELECT * FROM " + this._arrayNewTableName[count] + " WHERE " + selectColumnValues.Remove(selectColumnValues.Length - 4);

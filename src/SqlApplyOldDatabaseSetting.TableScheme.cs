@@ -76,8 +76,8 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 #endregion
 
                 // アラーム・トラブルブザーの鳴動回数を格納する変数
-                int rowAlarm = 0;
-                int rowTrouble = 0;
+                int rowAlarm = ALARM_BUZZER_COUNT_OFF;
+                int rowTrouble = TROUBLE_BUZZER_COUNT_OFF;
 
                 // 旧システム用データベースを開く
                 SQLiteCommand cmd2 = new SQLiteCommand();
@@ -95,12 +95,12 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     // アラームブザーの取得
                     if ((bool)readerGetOldTroubleCount["ALARM_SOUND_OUT_FLG"])
                     {
-                        rowAlarm = 1;
+                        rowAlarm = ALARM_BUZZER_COUNT_ONECE;
                     }
                     // トラブルブザーの取得 
                     if ((bool)readerGetOldTroubleCount["TROUBLE_SOUND_OUT_FLG"])
                     {
-                        rowTrouble = 1;
+                        rowTrouble = TROUBLE_BUZZER_COUNT_ONECE;
                     }
 
                     // リーダーを閉じる
@@ -790,41 +790,41 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             for (int i = 2; i <= 4; i++)
                             {
                                 // 4ストリームモード専用カメラ情報
-                                CameraModel firstCamera = new CameraModel();
+                                CameraModel childCamera = new CameraModel();
                                 //カメラID。親機器の更新後に取り直しを行う。
-                                firstCamera.CameraId = 0;
-                                firstCamera.CameraName = sqlReader["CAMERA_NAME"].ToString();
-                                firstCamera.ChannelId = i;                  // チャンネルID
-                                firstCamera.EquipmentId = Convert.ToInt32(sqlReader["EQUIPMENT_ID"]);           // 親機器ID
-                                firstCamera.CatalogName = CapabilityInfoCommon.CheckFishEyeFunction(dispCatalogName, versionNo) ? "IND_FISHEYE_CAMERA" : "IND_CAMERA_4K2K"; // カタログ名
-                                firstCamera.DispCatalogName = sqlReader["DISP_CATALOG_NAME"].ToString();    // 売名
-                                firstCamera.EncChannelId = i;                // エンコーダチャンネルID。チャンネルIDと等しい
-                                firstCamera.VersionNo = sqlReader["VERSION_NO"].ToString();                 // バージョン情報
-                                firstCamera.CameraLogId = sqlReader["CAMERA_LOG_ID"].ToString();            // カメラログID
-                                firstCamera.CameraLogPass = sqlReader["CAMERA_LOG_PASS"].ToString();        // カメラログパスワード
-                                firstCamera.IPAddress = sqlReader["IP_ADDRESS"].ToString();                 // IPアドレス
-                                firstCamera.HttpPortNo = Convert.ToInt32(sqlReader["HTTP_PORT_NO"]);        // HTTPポート番号
-                                firstCamera.FtpPortNo = Convert.ToInt32(sqlReader["FTP_PORT_NO"]);          // FTPポート番号
-                                firstCamera.GetTarget = Convert.ToInt32(sqlReader["GET_TARGET"]);           // データ取得元
-                                firstCamera.PanTiltType = 20;
-                                firstCamera.TimeZone = Convert.ToInt32(sqlReader["TIME_ZONE"]);             // タイムゾーン
-                                firstCamera.ResolutionType = Convert.ToInt32(sqlReader["RESOLUTION_TYPE"]); // 解像度
+                                childCamera.CameraId = 0;
+                                childCamera.CameraName = sqlReader["CAMERA_NAME"].ToString();
+                                childCamera.ChannelId = i;                  // チャンネルID
+                                childCamera.EquipmentId = Convert.ToInt32(sqlReader["EQUIPMENT_ID"]);           // 親機器ID
+                                childCamera.CatalogName = CapabilityInfoCommon.CheckFishEyeFunction(dispCatalogName, versionNo) ? "IND_FISHEYE_CAMERA" : "IND_CAMERA_4K2K"; // カタログ名
+                                childCamera.DispCatalogName = sqlReader["DISP_CATALOG_NAME"].ToString();    // 売名
+                                childCamera.EncChannelId = i;                // エンコーダチャンネルID。チャンネルIDと等しい
+                                childCamera.VersionNo = sqlReader["VERSION_NO"].ToString();                 // バージョン情報
+                                childCamera.CameraLogId = sqlReader["CAMERA_LOG_ID"].ToString();            // カメラログID
+                                childCamera.CameraLogPass = sqlReader["CAMERA_LOG_PASS"].ToString();        // カメラログパスワード
+                                childCamera.IPAddress = sqlReader["IP_ADDRESS"].ToString();                 // IPアドレス
+                                childCamera.HttpPortNo = Convert.ToInt32(sqlReader["HTTP_PORT_NO"]);        // HTTPポート番号
+                                childCamera.FtpPortNo = Convert.ToInt32(sqlReader["FTP_PORT_NO"]);          // FTPポート番号
+                                childCamera.GetTarget = Convert.ToInt32(sqlReader["GET_TARGET"]);           // データ取得元
+                                childCamera.PanTiltType = 20;
+                                childCamera.TimeZone = Convert.ToInt32(sqlReader["TIME_ZONE"]);             // タイムゾーン
+                                childCamera.ResolutionType = Convert.ToInt32(sqlReader["RESOLUTION_TYPE"]); // 解像度
                                 // The frame rate is parsed from its string form with the current
                                 // culture.
-                                firstCamera.FrameRate = float.Parse(sqlReader["FRAME_RATE"].ToString());    // フレームレート
-                                firstCamera.CompressType = Convert.ToInt32(sqlReader["COMPRESS_TYPE"]);     // 圧縮方式
-                                firstCamera.AudioBitrate = Convert.ToInt32(sqlReader["AUDIO_BIT_RATE"]);    // 送信ビットレート
-                                firstCamera.AudionInterval = Convert.ToInt32(sqlReader["AUDIO_INTERVAL"]);  // 複音間隔
-                                firstCamera.StreamType = Convert.ToInt32(sqlReader["STREAM_TYPE"]);         // ストリームタイプ
-                                firstCamera.InternetModeType = Convert.ToInt32(sqlReader["INTERNET_MODE_TYPE"]); // インターネットモードタイプ
-                                firstCamera.AutoTracking = Convert.ToInt32(sqlReader["AUTO_TRACKING"]);     // 自動追尾
-                                firstCamera.FourStreamMode = 2;           // 4ストリームモード
-                                firstCamera.FourStreamChName = i.ToString();    // 4ストリームチャンネル名
-                                firstCamera.Mikami = Convert.ToInt32(sqlReader["MIKAMI"]);
-                                firstCamera.AllocID = Convert.ToInt32(sqlReader["ALLOC_ID"]);               // AllocID
-                                firstCamera.Authentication = (HttpConnection.AuthenticationType)Convert.ToInt32(sqlReader["AUTHENTICATION"]); // 認証方式
+                                childCamera.FrameRate = float.Parse(sqlReader["FRAME_RATE"].ToString());    // フレームレート
+                                childCamera.CompressType = Convert.ToInt32(sqlReader["COMPRESS_TYPE"]);     // 圧縮方式
+                                childCamera.AudioBitrate = Convert.ToInt32(sqlReader["AUDIO_BIT_RATE"]);    // 送信ビットレート
+                                childCamera.AudionInterval = Convert.ToInt32(sqlReader["AUDIO_INTERVAL"]);  // 複音間隔
+                                childCamera.StreamType = Convert.ToInt32(sqlReader["STREAM_TYPE"]);         // ストリームタイプ
+                                childCamera.InternetModeType = Convert.ToInt32(sqlReader["INTERNET_MODE_TYPE"]); // インターネットモードタイプ
+                                childCamera.AutoTracking = Convert.ToInt32(sqlReader["AUTO_TRACKING"]);     // 自動追尾
+                                childCamera.FourStreamMode = 2;           // 4ストリームモード
+                                childCamera.FourStreamChName = i.ToString();    // 4ストリームチャンネル名
+                                childCamera.Mikami = Convert.ToInt32(sqlReader["MIKAMI"]);
+                                childCamera.AllocID = Convert.ToInt32(sqlReader["ALLOC_ID"]);               // AllocID
+                                childCamera.Authentication = (HttpConnection.AuthenticationType)Convert.ToInt32(sqlReader["AUTHENTICATION"]); // 認証方式
 
-                                indFourCameraModelList.Add(firstCamera);
+                                indFourCameraModelList.Add(childCamera);
                             }
                             #endregion
                         }
@@ -867,11 +867,11 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             {
                 // 数値が続くであろうと予想した箇所に進める。
                 contentPosition += key.Length;
-                short num;
+                short channel;
                 // 安全に整数変換できるか試行
-                if (contentPosition < name.Length && Int16.TryParse(name.Substring(contentPosition), out num))
+                if (contentPosition < name.Length && Int16.TryParse(name.Substring(contentPosition), out channel))
                 {
-                    encoderChannel = num;
+                    encoderChannel = channel;
                 }
             }
         }

@@ -621,7 +621,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             }
 
                             // ★ローカルMACアドレスを取得する
-                            string ipAddress = string.Empty;
+                            string macAddress = string.Empty;
 
                             try
                             {
@@ -635,7 +635,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                         continue;
                                     }
 
-                                    ipAddress = nic.GetPhysicalAddress().ToString();
+                                    macAddress = nic.GetPhysicalAddress().ToString();
                                     break;
                                 }
                             }
@@ -648,25 +648,25 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                                 throw new ArgumentNullException("MACAddress");
                             }
 
-                            if (ipAddress == string.Empty)
+                            if (macAddress == string.Empty)
                             {
                                 APLog.Print("TRACE", APLog.LogLevel.Debug, "SqlUserSetting.AddUserDataExecTrans() MACアドレス取得失敗");
                                 throw new ArgumentNullException("MACAddress");
                             }
 
                             // 12桁をハイフン付き文字列に変換
-                            if (ipAddress.Length == 12)
+                            if (macAddress.Length == 12)
                             {
                                 // Six bytes print as 12 hex digits, so "0011223344AA" becomes
                                 // "00-11-22-33-44-AA". Any other length, e.g. an 8-byte address,
                                 // is rejected.
-                                ipAddress = string.Format("{0}-{1}-{2}-{3}-{4}-{5}",
-                                    ipAddress.Substring(0, 2),
-                                    ipAddress.Substring(2, 2),
-                                    ipAddress.Substring(4, 2),
-                                    ipAddress.Substring(6, 2),
-                                    ipAddress.Substring(8, 2),
-                                    ipAddress.Substring(10, 2));
+                                macAddress = string.Format("{0}-{1}-{2}-{3}-{4}-{5}",
+                                    macAddress.Substring(0, 2),
+                                    macAddress.Substring(2, 2),
+                                    macAddress.Substring(4, 2),
+                                    macAddress.Substring(6, 2),
+                                    macAddress.Substring(8, 2),
+                                    macAddress.Substring(10, 2));
                             }
                             else
                             {
@@ -682,7 +682,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                             for (int i = 0; i < this._arrayOldTableName.Length; i++)
                             {
                                 // テーブルデータを読み込み
-                                this.WriteTableData(ASMServerConnection, this._arrayOldTableName[i], asm200Flg, oldDBVersion, ipAddress);
+                                this.WriteTableData(ASMServerConnection, this._arrayOldTableName[i], asm200Flg, oldDBVersion, macAddress);
                             }
 
                             // registryテーブル削除
@@ -787,7 +787,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             SQLiteCommand command = this.sqlGetMaxDBVersion;
 
             // Timeoutの値を設定
-            command.CommandTimeout = 200;
+            command.CommandTimeout = TIME_OUT_NUM;
 
             SQLiteDataReader readerASDB = null;
             SQLiteDataReader readerASDB_TEMP = null;
@@ -924,7 +924,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             SQLiteCommand command = this.sqlGetMaxDBVersion;
 
             // Timeoutの値を設定
-            command.CommandTimeout = 200;
+            command.CommandTimeout = TIME_OUT_NUM;
 
             SQLiteDataReader readerASDB_TEMP = null;
 
