@@ -171,16 +171,16 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
             int cameralistIndex = 0;    //カメラリストのﾜｰｷﾝｸﾞｲﾝﾃﾞｯｸｽ
             int tableIndex = 0;         //カメラテーブルのﾜｰｷﾝｸﾞｲﾝﾃﾞｯｸｽ
-            int numberOfCameras = 0;    //新規カメラにつける仮の番号(負の値)
+            int tempCameraId = 0;       //新規カメラにつける仮の番号(負の値)
 
             //カメラリスト、カメラテーブルのどちらも最後に達するまで繰り返す
             while (tableIndex < dr.Length || cameralistIndex < equipment.CameraList.Count)
             {
                 //カメラテーブルのｶﾚﾝﾄｲﾝﾃﾞｯｸｽの値を取得。最後に達していたらnullとなる
-                EquipmentSettingDataSet.T_MCAMERARow eqRrow = null;
+                EquipmentSettingDataSet.T_MCAMERARow cmRow = null;
                 if (tableIndex < dr.Length)
                 {
-                    eqRrow = (EquipmentSettingDataSet.T_MCAMERARow)dr[tableIndex];
+                    cmRow = (EquipmentSettingDataSet.T_MCAMERARow)dr[tableIndex];
                 }
 
                 //カメラリストのｶﾚﾝﾄｲﾝﾃﾞｯｸｽの値を取得。最後に達していたらnullとなる
@@ -192,20 +192,20 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
                 //2つのコレクションから取得したオブジェクトチャンネル番号で判断して処理を分ける。
                 int lineType = -1;
-                if (eqRrow != null && cameraModel != null)
+                if (cmRow != null && cameraModel != null)
                 {
-                    if (cameraModel.ChannelId == eqRrow.CHANNEL_ID)
+                    if (cameraModel.ChannelId == cmRow.CHANNEL_ID)
                     {
                         lineType = 0;
                     }
-                    else if (cameraModel.ChannelId < eqRrow.CHANNEL_ID)
+                    else if (cameraModel.ChannelId < cmRow.CHANNEL_ID)
                     {
                         // The list's channel is lower than the table's, so this camera has no row
                         // yet; only the list index advances and the same table row is compared
                         // again next pass.
                         lineType = 1;
                     }
-                    else if (cameraModel.ChannelId > eqRrow.CHANNEL_ID)
+                    else if (cameraModel.ChannelId > cmRow.CHANNEL_ID)
                     {
                         // The table's channel is lower than the list's, so that row's channel is
                         // gone from the list; only the table index advances.
@@ -217,7 +217,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     // The table is exhausted, so every remaining list camera is new.
                     lineType = 1;
                 }
-                else if (eqRrow != null)
+                else if (cmRow != null)
                 {
                     // The list is exhausted, so every remaining table row is deleted.
                     lineType = 2;
@@ -232,7 +232,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     Regex reg = new Regex("^..-", RegexOptions.Singleline);
 
                     //T_MCAMERAの値(FUJINONの場合は先頭2文字を削除した値をしようする)
-                    string dbDispCatalogName = (equipment.EquipmentType == 0) ? reg.Replace(eqRrow.DISP_CATALOG_NAME, "") : eqRrow.DISP_CATALOG_NAME;
+                    string dbDispCatalogName = (equipment.EquipmentType == 0) ? reg.Replace(cmRow.DISP_CATALOG_NAME, "") : cmRow.DISP_CATALOG_NAME;
                     //CameraModelの値(FUJINONの場合は先頭2文字を削除した値をしようする)
                     string modelDispCatalogName = (equipment.EquipmentType == 0) ? reg.Replace(cameraModel.DispCatalogName, "") : cameraModel.DispCatalogName;
 
@@ -243,9 +243,9 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                         // On a model match the stored IDs are copied back into the camera before
                         // the row is rewritten, so SetMCameraRowValues writes the same CAMERA_ID
                         // and EQUIPMENT_ID back rather than changing them.
-                        cameraModel.EquipmentId = eqRrow.EQUIPMENT_ID;
-                        cameraModel.CameraId = eqRrow.CAMERA_ID;
-                        this.SetMCameraRowValues(eqRrow, cameraModel);
+                        cameraModel.EquipmentId = cmRow.EQUIPMENT_ID;
+                        cameraModel.CameraId = cmRow.CAMERA_ID;
+                        this.SetMCameraRowValues(cmRow, cameraModel);
                     }
                     //機種が異なる場合はテーブルをいったん削除し、カメラリストの情報で新規レコードとして作りなおす。
                     else
@@ -253,16 +253,16 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                         // Delete on an Added row detaches it at once, while on an existing row it
                         // only marks it Deleted. dr was captured before the loop, so tableIndex
                         // still walks the original snapshot either way.
-                        eqRrow.Delete();
+                        cmRow.Delete();
 
                         // The temporary ID is decremented before use, so the first new camera gets
                         // -1, the next -2, and so on. This keeps new IDs distinct from each other
                         // within one sync; the counter is shared by replaced and added cameras.
-                        numberOfCameras--;
+                        tempCameraId--;
 
                         // A replaced camera keeps its EquipmentId from the list, unlike the add
                         // branch, which takes it from equipment.
-                        cameraModel.CameraId = numberOfCameras;
+                        cameraModel.CameraId = tempCameraId;
                         EquipmentSettingDataSet.T_MCAMERARow newRow = tmCamera.NewT_MCAMERARow();
                         this.SetMCameraRowValues(newRow, cameraModel);
                         // New rows take DateTime.MinValue for both timestamps, which keeps them
@@ -281,9 +281,9 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 //新規カメラとしてテーブルに追加をする。テーブルの移動は行わない。
                 else if (lineType == 1)
                 {
-                    numberOfCameras--;
+                    tempCameraId--;
 
-                    cameraModel.CameraId = numberOfCameras;
+                    cameraModel.CameraId = tempCameraId;
 
                     //親を通じて機器IDの引き渡しを行う。
                     cameraModel.EquipmentId = equipment.EquipmentId;
@@ -299,7 +299,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 //カメラテーブルにあって、カメラリストにないチャンネルのものは削除する。
                 else if (lineType == 2)
                 {
-                    eqRrow.Delete();
+                    cmRow.Delete();
                     tableIndex++;
                 }
             }
@@ -323,16 +323,16 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
             int cameralistIndex = 0;    //カメラリストのﾜｰｷﾝｸﾞｲﾝﾃﾞｯｸｽ
             int tableIndex = 0;         //カメラテーブルのﾜｰｷﾝｸﾞｲﾝﾃﾞｯｸｽ
-            int numberOfCameras = 0;    //新規カメラにつける仮の番号(負の値)
+            int tempCameraId = 0;       //新規カメラにつける仮の番号(負の値)
 
             //カメラリスト、カメラテーブルのどちらも最後に達するまで繰り返す
             while (tableIndex < dr.Length || cameralistIndex < equipment.CameraList.Count)
             {
                 //カメラテーブルのｶﾚﾝﾄｲﾝﾃﾞｯｸｽの値を取得。最後に達していたらnullとなる
-                OffLineEquipmentSettingDataSet.T_MOFFLINE_CAMERARow eqRrow = null;
+                OffLineEquipmentSettingDataSet.T_MOFFLINE_CAMERARow cmRow = null;
                 if (tableIndex < dr.Length)
                 {
-                    eqRrow = (OffLineEquipmentSettingDataSet.T_MOFFLINE_CAMERARow)dr[tableIndex];
+                    cmRow = (OffLineEquipmentSettingDataSet.T_MOFFLINE_CAMERARow)dr[tableIndex];
                 }
                 //カメラリストのｶﾚﾝﾄｲﾝﾃﾞｯｸｽの値を取得。最後に達していたらnullとなる
                 CameraModel cameraModel = null;
@@ -343,17 +343,17 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
                 //2つのコレクションから取得したオブジェクトチャンネル番号で判断して処理を分ける。
                 int lineType = -1;
-                if (eqRrow != null && cameraModel != null)
+                if (cmRow != null && cameraModel != null)
                 {
-                    if (cameraModel.ChannelId == eqRrow.CHANNEL_ID)
+                    if (cameraModel.ChannelId == cmRow.CHANNEL_ID)
                     {
                         lineType = 0;
                     }
-                    else if (cameraModel.ChannelId < eqRrow.CHANNEL_ID)
+                    else if (cameraModel.ChannelId < cmRow.CHANNEL_ID)
                     {
                         lineType = 1;
                     }
-                    else if (cameraModel.ChannelId > eqRrow.CHANNEL_ID)
+                    else if (cameraModel.ChannelId > cmRow.CHANNEL_ID)
                     {
                         lineType = 2;
                     }
@@ -362,7 +362,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 {
                     lineType = 1;
                 }
-                else if (eqRrow != null)
+                else if (cmRow != null)
                 {
                     lineType = 2;
                 }
@@ -374,7 +374,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     Regex reg = new Regex("^..-", RegexOptions.Singleline);
 
                     //T_MCAMERAの値(FUJINONの場合は先頭2文字を削除した値をしようする)
-                    string dbDispCatalogName = (equipment.EquipmentType == 0) ? reg.Replace(eqRrow.DISP_CATALOG_NAME, "") : eqRrow.DISP_CATALOG_NAME;
+                    string dbDispCatalogName = (equipment.EquipmentType == 0) ? reg.Replace(cmRow.DISP_CATALOG_NAME, "") : cmRow.DISP_CATALOG_NAME;
                     //CameraModelの値(FUJINONの場合は先頭2文字を削除した値をしようする)
                     string modelDispCatalogName = (equipment.EquipmentType == 0) ? reg.Replace(cameraModel.DispCatalogName, "") : cameraModel.DispCatalogName;
 
@@ -382,20 +382,20 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     if (dbDispCatalogName == modelDispCatalogName)
                     {
 
-                        cameraModel.EquipmentId = eqRrow.EQUIPMENT_ID;
-                        cameraModel.CameraId = eqRrow.CAMERA_ID;
-                        this.SetOffLineCameraRowValues(eqRrow, cameraModel);
+                        cameraModel.EquipmentId = cmRow.EQUIPMENT_ID;
+                        cameraModel.CameraId = cmRow.CAMERA_ID;
+                        this.SetOffLineCameraRowValues(cmRow, cameraModel);
                     }
                     //機種が異なる場合はテーブルをいったん削除し、カメラリストの情報で新規レコードとして作りなおす。
                     else
                     {
                         // The replaced row is deleted and a new one added with the next negative
                         // ID, so the record is recreated rather than updated in place.
-                        eqRrow.Delete();
+                        cmRow.Delete();
 
-                        numberOfCameras--;
+                        tempCameraId--;
 
-                        cameraModel.CameraId = numberOfCameras;
+                        cameraModel.CameraId = tempCameraId;
                         OffLineEquipmentSettingDataSet.T_MOFFLINE_CAMERARow newRow = tmCamera.NewT_MOFFLINE_CAMERARow();
                         this.SetOffLineCameraRowValues(newRow, cameraModel);
                         newRow.INS_DATETIME = DateTime.MinValue;
@@ -413,9 +413,9 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 {
                     // New offline cameras draw from their own counter starting at -1, separate
                     // from the online sync.
-                    numberOfCameras--;
+                    tempCameraId--;
 
-                    cameraModel.CameraId = numberOfCameras;
+                    cameraModel.CameraId = tempCameraId;
 
                     //親を通じて機器IDの引き渡しを行う。
                     cameraModel.EquipmentId = equipment.EquipmentId;
@@ -432,7 +432,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 else if (lineType == 2)
                 {
                     // An offline row whose channel is absent from the list is deleted.
-                    eqRrow.Delete();
+                    cmRow.Delete();
                     tableIndex++;
                 }
             }

@@ -17,7 +17,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
         {
             // Stays null until the password step below runs, and that step always assigns it
             // either the decrypted text or the raw column value before it is used.
-            string tData = null;
+            string eqLoginPass = null;
 
             // Any exception from the decrypt call is swallowed and the stored column text is used
             // as the password as it stands, so a value that cannot be decrypted is passed on as
@@ -25,12 +25,12 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             try
             {
                 //パスワード取得
-                DBCommon.TDesToString(eqRow.EQUIPMENT_LOGIN_PASS, out tData);
+                DBCommon.TDesToString(eqRow.EQUIPMENT_LOGIN_PASS, out eqLoginPass);
             }
             catch
             {
                 //DB項目未設定対応
-                tData = eqRow.EQUIPMENT_LOGIN_PASS;
+                eqLoginPass = eqRow.EQUIPMENT_LOGIN_PASS;
             }
 
             // The plain columns below are read without null checks, so a DBNull in any of them
@@ -151,7 +151,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             equipment.EquipmentLoginId = eqRow.EQUIPMENT_LOGIN_ID;
             // Gets the password worked out before any field was copied, so the decrypt fallback
             // above also applies to this field.
-            equipment.EquipmentLoginPass = tData;
+            equipment.EquipmentLoginPass = eqLoginPass;
             equipment.AutoTracking = (int)eqRow.AUTO_TRACKING;
             equipment.FourStreamMode = eqRow.FOUR_STREAM_MODE;
             equipment.TimeZoneArea = eqRow.TIME_ZONE_AREA;
