@@ -261,10 +261,10 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                 {
                     // If the value is missing, GetValue returns null and ToString throws. The
                     // catch logs this, and the method returns an empty string.
-                    String Txt = rkInsRk.GetValue("LanguageDefault").ToString();
-                    if (!String.IsNullOrEmpty(Txt))
+                    String languageDefault = rkInsRk.GetValue("LanguageDefault").ToString();
+                    if (!String.IsNullOrEmpty(languageDefault))
                     {
-                        strInsLan = Txt;
+                        strInsLan = languageDefault;
                         APLog.Print("TRACE", APLog.LogLevel.TRACE, "ReadRegistryKey() 成功(通常)");
                     }
                     else
@@ -714,17 +714,17 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     !getInfoData.Item.DispCatalogName.StartsWith("WV-") &&
                     !getInfoData.Item.DispCatalogName.StartsWith("BB-"))
                 {
-                    bool flag = false;
+                    bool hasProductTypePrefix = false;
 
                     foreach (string productType in ProductType.Instance.ProductTypeCollection())
                     {
                         if (getInfoData.Item.DispCatalogName.StartsWith(productType + "-"))
                         {
-                            flag = true;
+                            hasProductTypePrefix = true;
                             break;
                         }
                     }
-                    if (flag == false)
+                    if (hasProductTypePrefix == false)
                     {
                         APLog.Print("EquipmentCatalogSetting", APLog.LogLevel.TRACE, "workProgressDialog_DoWork ★DG,WV品番でない為Capability情報を取得せず終了");
                         //変更_SystemVersionUP_20111110 Capability情報取得に関して、WVだけでなくDGも対象とする。
@@ -1737,17 +1737,17 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
                     !getInfoData.Item.DispCatalogName.StartsWith("WV-") &&
                     !getInfoData.Item.DispCatalogName.StartsWith("BB-"))
                 {
-                    bool flag = false;
+                    bool hasProductTypePrefix = false;
 
                     foreach (string productType in ProductType.Instance.ProductTypeCollection())
                     {
                         if (getInfoData.Item.DispCatalogName.StartsWith(productType + "-"))
                         {
-                            flag = true;
+                            hasProductTypePrefix = true;
                             break;
                         }
                     }
-                    if (flag == false)
+                    if (hasProductTypePrefix == false)
                     {
                         APLog.Print("EquipmentCatalogSetting", APLog.LogLevel.TRACE, "bw_DoWork ★DG,WV品番でない為Capability情報を取得せず終了");
                         //変更_SystemVersionUP_20111110 Capability情報取得に関して、WVだけでなくDGも対象とする。

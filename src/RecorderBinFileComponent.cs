@@ -43,7 +43,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
 
             // ChannelId is 1-based while the property slots are 0-based, so channel 1 writes slot
             // 0 and channel 16 writes slot 15.
-            int    setIndex = (int)camData.ChannelId - 1;
+            int    setIndex = camData.ChannelId - 1;
             int    tmpModelCd;
             int    tmpTypeCd;
             string tmpDispModelStr;
@@ -68,7 +68,7 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             tmpOptionStr = GetOptionStr(setIndex, recModelID, convertedDispCatName, version, imagePattern, camData.EncChannelId,tmpCompMode, recProp);
             // If the model cannot be converted, nothing is written and nothing is saved. The slot
             // keeps its old values and the method returns false.
-            if (ConvAsmToSetbin.GetConvertedData((int)camData.CompressType, recModelID, convertedDispCatName, camData.VersionNo, version, imagePattern, camData.EncChannelId, desitination, recResolution, tmpOptionStr, out tmpCapVer, out tmpModelCd, out tmpDispModelStr, out tmpTypeCd))
+            if (ConvAsmToSetbin.GetConvertedData(camData.CompressType, recModelID, convertedDispCatName, camData.VersionNo, version, imagePattern, camData.EncChannelId, desitination, recResolution, tmpOptionStr, out tmpCapVer, out tmpModelCd, out tmpDispModelStr, out tmpTypeCd))
             {
                 int tmpResult = 0;
 

@@ -64,16 +64,16 @@ namespace Lorvolin.Bus.Asx.Logic.Setting
             {
                 return null;
             }
-            string text = CgiSender.Instance.CallCgi(WithCredentials(conn, loginId, password), "Recorder_SetBin_Cgi",
+            string fileText = CgiSender.Instance.CallCgi(WithCredentials(conn, loginId, password), "Recorder_SetBin_Cgi",
                 CgiSender.GetRandomValue, new Dictionary<string, string> { { "uid", recorderUid } }) as string;
-            if (text == null)
+            if (fileText == null)
             {
                 return null;
             }
             string path = Path.Combine(Path.GetTempPath(), string.Format(SetBinFileName, ipAddress.Replace(':', '-'), conn.Port));
             try
             {
-                File.WriteAllText(path, text, new UTF8Encoding(false));
+                File.WriteAllText(path, fileText, new UTF8Encoding(false));
             }
             catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
             {
