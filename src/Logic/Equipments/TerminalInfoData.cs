@@ -17,10 +17,10 @@ namespace Lorvolin.Bus.Asx.Logic.Equipments
 
         public CatalogInfoCallCgiResult Result { get; set; }
 
-        /// <summary>Cameras 1 to 64 (T_MEQUIPMENT TERMINALn_CAMERA1_64).</summary>
+        /// <summary>Cameras 1 to 64 (T_MEQUIPMENT TERMINALn_CAM1_64).</summary>
         public long?[] Items { get; private set; }
 
-        /// <summary>Cameras 65 to 128 (T_MEQUIPMENT TERMINALn_CAMERA65_128).</summary>
+        /// <summary>Cameras 65 to 128 (T_MEQUIPMENT TERMINALn_CAM65_128).</summary>
         public long?[] ItemsOver64 { get; private set; }
     }
 }
